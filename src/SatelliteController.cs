@@ -1,0 +1,69 @@
+using UnityEngine;
+
+public class SatelliteController : MonoBehaviour
+{
+    public int ActiveLevel;
+    public Vector3 NormalPosition;
+    public Vector3 SlowPosition;
+
+    private MeshRenderer meshRenderer;
+    private PlayerStateMachine playerStateMachine;
+    private ScriptHub hub;
+
+	// Use this for initialization
+	void Start ()
+    {
+        meshRenderer = GetComponentInChildren<MeshRenderer>();
+        meshRenderer.enabled = false;
+        playerStateMachine = GetComponentInParent<PlayerStateMachine>();
+        hub = GetComponentInParent<ScriptHub>();
+    }
+	
+	// Update is called once per frame
+	void Update ()
+    {
+        // Shown only at or above its power level and while the player is not dead.
+        if (PlayerDataManager.PlayerPowerLevel >= ActiveLevel && playerStateMachine.IsControllable)
+        {
+            meshRenderer.enabled = true;
+        }
+        else
+        {
+            meshRenderer.enabled = false;
+        }
+        
+	}
+
+    public void ShootingStraight(Vector3 pos, GameObject prefab)
+    {
+        hub.Spawn(prefab, this.transform.position + pos, Quaternion.identity);
+    }
+
+    public void ShootingDiagonally(Vector3 vel, Vector3 pos, GameObject prefab)
+    {        
+        vel.Normalize();
+        GameObject satelliteLaser = hub.Spawn(prefab, this.transform.position + pos, Quaternion.identity);
+        satelliteLaser.GetComponent<CustomPhysics>().Velocity = new Vector3(vel.x, 0, vel.z);
+        // Yaw from atan(x/z); a zero z divides by zero, and directions with negative z share
+        // angles with their mirrored forward ones.
+        satelliteLaser.GetComponent<Transform>().rotation = Quaternion.Euler(0, Mathf.Atan(vel.x / vel.z) * Mathf.Rad2Deg, 0);
+        
+    }
+
+    public void MovePosition(bool IsSlow)
+    {
+        Vector3 targetPos;
+        if (IsSlow)
+        {
+            // Moves a fixed 0.05 units per call toward the target, which can overshoot and jitter
+            // around it once within that distance.
+            targetPos = SlowPosition - this.transform.localPosition;
+        }
+        else
+        {
+            targetPos = NormalPosition - this.transform.localPosition;
+        }
+        targetPos.Normalize();
+        this.transform.localPosition = this.transform.localPosition + 0.05f * targetPos;
+    }
+}
