@@ -9,6 +9,12 @@ public class SaveData {
 
     public const string DefaultName = "Panda";
 
+    // Values of Difficulty
+    public static class DifficultyLevel {
+        public const int Casual = 0;
+        public const int Hardcore = 1;
+    }
+
     // Instance
 	private static SaveData instance = null;
 	/// <summary>
