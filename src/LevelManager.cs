@@ -22,6 +22,9 @@ public class LevelManager : MonoBehaviour
 	[Tooltip("Plays at the start of each level; its state carries EntryAnimationBehavior.")]
 	public Animator EntryAnimator;
 
+	[Tooltip("Music of each level, played by the AudioManager on this object.")]
+	public BgmParameters[] LevelMusic;
+
 	private int levelNumber;
 	private bool levelEnded;
 
@@ -71,6 +74,9 @@ public class LevelManager : MonoBehaviour
 		ScriptHub.ToggleTemporaryRewindBan(false);
 
 		EntryAnimator.enabled = true;
+
+		BgmParameters music = LevelMusic[number];
+		GetComponent<AudioManager>().Play(music.BGM, music.LoopStart, music.LoopEnd);
 	}
 
 	void OnLevelScriptComplete()

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (headless host, not Unity): audio sources, clips, listener and mixer.
 // Nothing is heard: a playing source's time runs with the frames and stops at the end of its clip.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -20,7 +19,6 @@ namespace UnityEngine {
 
 		public void Play() {
 			isPlaying = clip != null;
-			Console.WriteLine("[Audio] " + name + " plays " + (clip == null ? "nothing" : clip.name) + " at " + time.ToString("0.00"));
 		}
 		public void Stop() {
 			isPlaying = false;
