@@ -18,6 +18,14 @@ public class LoadingCanvasController : MonoBehaviour {
 
 	private int targetScene;
 
+	void Awake () {
+		TitleScreenAnimationBehavior.AttractTimeElapsedEvent += StartLoadingAttract;
+	}
+
+	void OnDestroy () {
+		TitleScreenAnimationBehavior.AttractTimeElapsedEvent -= StartLoadingAttract;
+	}
+
 	// Use this for initialization
 	void Start () {
 		DontDestroyOnLoad (this.gameObject);

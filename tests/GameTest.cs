@@ -21,8 +21,7 @@ public abstract class GameTest : IDisposable
 		Home = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Path.Combine(Home, "Documents"));
 		Environment.SetEnvironmentVariable("HOME", Home);
-		// A new process would load the save file afresh.
-		typeof(SaveData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		ForgetSave();
 		StaticGameSettings.AttractMode = false;
 		StaticGameSettings.SkipTitleScreen = false;
 		StaticGameSettings.IsReplaying = false;
@@ -55,6 +54,19 @@ public abstract class GameTest : IDisposable
 		{
 			Runner.Execute(line);
 		}
+	}
+
+	// A new process would load the save file afresh.
+	static void ForgetSave()
+	{
+		typeof(SaveData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+	}
+
+	// What the next run finds in the save file.
+	protected SaveData ReloadedSave()
+	{
+		ForgetSave();
+		return SaveData.Instance;
 	}
 
 	protected string SaveFile

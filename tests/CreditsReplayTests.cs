@@ -1,0 +1,67 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+
+// Scenes 2 and 4: the leaderboard after a clear, saving the recorded run as a replay.
+public class CreditsReplayTests : GameTest
+{
+	void Clear(int score)
+	{
+		StaticGameSettings.ClearState = StaticGameSettings.ClearStateEnum.NormalEnding;
+		StaticGameSettings.PlayerScore = score;
+		Start(StaticGameSettings.SceneNumber_Credits);
+	}
+
+	[Fact]
+	public void AClearEntersTheLeaderboardAndTheCreditsWaitForTheName()
+	{
+		Clear(8500);
+		Run("wait 1");
+		Assert.Contains("[Text] Names1to5: DorteDex | Panda | <color=red>??? | </color>Panda", Output.ToString());
+		Assert.Equal("???", ReloadedSave().HighScores[2].name);
+
+		Run("press Pause", "wait 1500");
+		Assert.Equal(StaticGameSettings.SceneNumber_Credits, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+
+		Run("type NameField Ace", "click OKButton");
+		Assert.Contains("[Text] Names1to5: DorteDex | Panda | <color=red>Ace | </color>Panda", Output.ToString());
+		SaveData.HighScoreEntry entry = ReloadedSave().HighScores[2];
+		Assert.Equal("Ace", entry.name);
+		Assert.Equal(8500, entry.score);
+
+		Run("press Pause", "wait 2");
+		Assert.Contains("[Scene] 4", Output.ToString());
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void ATieRanksAboveTheOlderScoreTheTenthDropsOffAndAnEmptyNameIsTheDefault()
+	{
+		Clear(9000);
+		Run("wait 1", "type NameField ", "click OKButton");
+		SaveData.HighScoreEntry[] board = ReloadedSave().HighScores;
+		Assert.Equal(new[] { "DorteDex", SaveData.DefaultName, SaveData.DefaultName }, board.Take(3).Select(e => e.name));
+		Assert.Equal(new[] { 1000000, 9000, 9000, 8000, 7000, 6000, 5000, 4000, 3000, 2000 }, board.Select(e => e.score));
+	}
+
+	[Fact]
+	public void TheRecordedRunIsSavedAsAReplayAndNothingRecordedSkipsToTheMenu()
+	{
+		Start(StaticGameSettings.SceneNumber_SaveReplay);
+		Run("wait 2");
+		Assert.Contains("[Scene] 1", Output.ToString());
+
+		SaveData.Instance.RewindEnabled = false;
+		Start(StaticGameSettings.SceneNumber_Game);
+		Run("hold Shoot 60");
+		Start(StaticGameSettings.SceneNumber_SaveReplay);
+		Run("wait 2");
+		Assert.Equal(StaticGameSettings.SceneNumber_SaveReplay, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+		Run("click SaveReplayButton");
+		Assert.Contains("[Host] SaveReplayButton is not interactable", Output.ToString());
+
+		Run("type ReplayNameField run1", "click SaveReplayButton", "wait 1");
+		Assert.True(File.Exists(Path.Combine(StaticGameSettings.ReplayFolder(), "run1.rep")));
+		Assert.Equal(StaticGameSettings.SceneNumber_MainMenu, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+	}
+}
