@@ -14,7 +14,9 @@ public static class MainMenuScene
 	{
 		Transform canvas = Kit.Obj("Canvas").AddComponent<Canvas>().transform;
 		GameObject music = Kit.Obj("AudioManager");
-		Kit.Source(music, Kit.Clip("MenuMusic", 90));
+		AudioSource menuMusic = Kit.Source(music, Kit.Clip("MenuMusic", 90));
+		menuMusic.playOnAwake = true;
+		menuMusic.loop = true;
 		Kit.Add<AudioManager>(music, a => a.masterMixer = new UnityEngine.Audio.AudioMixer());
 		Kit.Obj("ControllerVibrator").AddComponent<ControllerVibrator>();
 		sounds = Kit.Add<ButtonSoundManager>(Kit.Obj("ButtonSounds", canvas), s =>

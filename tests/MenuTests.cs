@@ -23,13 +23,6 @@ public class MenuTests : GameTest
 		return Output.ToString().Split('\n').Last(line => line.StartsWith(start)).TrimEnd();
 	}
 
-	// As a new run of the program would: the save data is read again from the file.
-	static SaveData Reload()
-	{
-		typeof(SaveData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		return SaveData.Instance;
-	}
-
 	void EnterMenu()
 	{
 		Start(1);
@@ -132,7 +125,7 @@ public class MenuTests : GameTest
 		Assert.NotNull(GameObject.Find("LoadingCanvas"));
 		Run("wait 35");
 		Assert.Null(GameObject.Find("LoadingCanvas"));
-		Assert.Equal(0, Reload().NextHintToShow);
+		Assert.Equal(0, ReloadedSave().NextHintToShow);
 		Assert.Empty(Errors);
 	}
 
@@ -141,7 +134,7 @@ public class MenuTests : GameTest
 	{
 		foreach (string hint in new[] { "Welcome!", "Hold Slow", "A bomb", "Hold Slow" })
 		{
-			Reload();
+			ReloadedSave();
 			EnterMenu();
 			Run("click StartButton", "wait 1");
 			Assert.StartsWith("[Text] HintText: " + hint, Last("[Text] HintText"));
@@ -151,7 +144,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void GameOptionsToggleExplainChooseThePracticeLevelAndSave()
 	{
-		Reload().LevelsEntered[1] = true;
+		ReloadedSave().LevelsEntered[1] = true;
 		OpenOptions();
 		Assert.Contains("[Text] PracticeToggle Label: Practice: level 1", Output.ToString());
 		Assert.False(Find<Text>("RewindHelp").enabled);
@@ -160,7 +153,7 @@ public class MenuTests : GameTest
 		Assert.True(Find<Text>("PracticeHelp").enabled);
 		Assert.False(Find<Text>("HardcoreHelp").enabled);
 		Run("click OptionsBack");
-		SaveData saved = Reload();
+		SaveData saved = ReloadedSave();
 		Assert.Equal((false, 1, true, 2), (saved.RewindEnabled, saved.Difficulty, saved.PracticeMode, saved.PracticeLevel));
 		Assert.Empty(Errors);
 	}
@@ -168,7 +161,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void PracticeLevelWrapsWithinTheHighestLevelEntered()
 	{
-		Reload().LevelsEntered[2] = true;
+		ReloadedSave().LevelsEntered[2] = true;
 		OpenOptions();
 		Run("click LeftArrow");
 		Assert.Equal(3, SaveData.Instance.PracticeLevel);
@@ -201,7 +194,7 @@ public class MenuTests : GameTest
 		Assert.False(Screen.fullScreen);
 		Screen.fullScreen = true;
 		Run("click OptionsBack");
-		SaveData saved = Reload();
+		SaveData saved = ReloadedSave();
 		Assert.Equal((0.5f, 0.25f, false), (saved.MusicVolume, saved.SFXVolume, saved.VibrateGamepad));
 	}
 
@@ -244,7 +237,7 @@ public class MenuTests : GameTest
 		Start(1);
 		Run("wait 1");
 		Assert.True(System.IO.File.Exists(SaveFile));
-		SaveData data = Reload();
+		SaveData data = ReloadedSave();
 		Assert.Equal((true, 0, false, 1, 1f, 1f, true, 0, -1), (data.RewindEnabled, data.Difficulty, data.PracticeMode, data.PracticeLevel, data.MusicVolume, data.SFXVolume, data.VibrateGamepad, data.LanguageIndex, data.NextHintToShow));
 		Assert.Equal(new[] { true, false, false, false, false, false }, data.LevelsEntered);
 		Assert.Equal(1000000, data.HighScores[0].score);
@@ -252,7 +245,7 @@ public class MenuTests : GameTest
 		data.LevelsEntered[4] = true;
 		data.DojoCoursesCleared[3] = true;
 		Run("press Space", "wait 40", "click OptionsButton", "wait 1", "toggle HardcoreToggle on", "click OptionsBack");
-		data = Reload();
+		data = ReloadedSave();
 		Assert.Equal((5, true, true), (data.HighScores[9].score, data.LevelsEntered[4], data.DojoCoursesCleared[3]));
 		OpenOptions();
 		Assert.True(Find<Toggle>("HardcoreToggle").isOn);

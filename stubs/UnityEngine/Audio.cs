@@ -14,8 +14,13 @@ namespace UnityEngine {
 	public class AudioSource : Behaviour, ITicking {
 		public AudioClip clip;
 		public bool loop;
+		public bool playOnAwake;
 		public bool isPlaying { get; private set; }
 		public float time { get; set; }
+
+		internal override void OnEngineEnable() {
+			if (playOnAwake) Play();
+		}
 
 		public void Play() {
 			isPlaying = clip != null;
