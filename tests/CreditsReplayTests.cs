@@ -44,6 +44,47 @@ public class CreditsReplayTests : GameTest
 		Assert.Equal(new[] { 1000000, 9000, 9000, 8000, 7000, 6000, 5000, 4000, 3000, 2000 }, board.Select(e => e.score));
 	}
 
+	void EnterMenu()
+	{
+		Start(StaticGameSettings.SceneNumber_MainMenu);
+		Run("wait 2", "press Space", "wait 40");
+	}
+
+	[Fact]
+	public void CreditsFromTheMenuShowNoEndingAndNoLeaderboardEntryThenGoOn()
+	{
+		EnterMenu();
+		Run("click CreditsButton", "wait 2");
+		Assert.Equal(StaticGameSettings.SceneNumber_Credits, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+		Assert.False(UnityEngine.GameObject.Find("NormalEndingText").GetComponent<UnityEngine.UI.Text>().enabled);
+		Assert.False(UnityEngine.GameObject.Find("TrueEndingText").GetComponent<UnityEngine.UI.Text>().enabled);
+		Assert.Null(UnityEngine.GameObject.Find("NameField"));
+		Assert.DoesNotContain("<color=red>", Output.ToString());
+		Run("wait 1270");
+		Assert.Contains("[Scene] 4", Output.ToString());
+	}
+
+	[Fact]
+	public void TheReplayListFiltersByPrefixPlaysOnlyOneMatchAndShowsWhyAFileCannotBeOpened()
+	{
+		foreach (string name in new[] { "Run1", "run2", "boss" })
+		{
+			File.WriteAllText(Path.Combine(StaticGameSettings.ReplayFolder(), name + ".rep"), "");
+		}
+		EnterMenu();
+		Run("click ReplayButton", "type ReplayName RU");
+		Assert.Contains("[Text] ReplayList: Run1 | run2 | ", Output.ToString());
+		Run("click PlayReplay");
+		Assert.Contains("[Host] PlayReplay is not interactable", Output.ToString());
+
+		Run("type ReplayName b");
+		Assert.EndsWith("[Text] ReplayList: boss | ", Output.ToString().TrimEnd('\n', '\r'));
+		File.Delete(Path.Combine(StaticGameSettings.ReplayFolder(), "boss.rep"));
+		Run("click PlayReplay");
+		Assert.Contains("[Text] ReplayError: Cannot open", Output.ToString());
+		Assert.NotNull(UnityEngine.GameObject.Find("LoadReplayPanel"));
+	}
+
 	[Fact]
 	public void TheRecordedRunIsSavedAsAReplayAndNothingRecordedSkipsToTheMenu()
 	{
