@@ -101,13 +101,23 @@ namespace UnityEngine.UI {
 
 	public class Text : MaskableGraphic {
 		[SerializeField] string content = "";
+		string shown;
 		public string text {
 			get { return content; }
 			set {
 				if (content == value) return;
 				content = value ?? "";
-				if (gameObject.live && isActiveAndEnabled) Console.WriteLine("[Text] " + name + ": " + content.Replace("\n", " | "));
+				if (gameObject.live && isActiveAndEnabled) Show();
 			}
+		}
+		// A text changed while hidden is printed when it is shown again.
+		internal override void OnEngineEnable() {
+			if (shown != null && shown != content) Show();
+			shown = content;
+		}
+		void Show() {
+			shown = content;
+			Console.WriteLine("[Text] " + name + ": " + content.Replace("\n", " | "));
 		}
 	}
 
