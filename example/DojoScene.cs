@@ -42,7 +42,6 @@ public static class DojoScene
 		data.LivesAtStart_Casual = data.LivesAtStart_Hardcore = 999;
 
 		Transform canvas = Kit.Obj("Canvas").AddComponent<Canvas>().transform;
-		var clicks = canvas.gameObject.AddComponent<Clicks>();
 		GameObject menu = Kit.Obj("DojoMenu", canvas);
 		var master = Master(menu, Kit.Image("ProgressRing", canvas));
 
@@ -60,8 +59,8 @@ public static class DojoScene
 		selector.NotClearedText = Kit.Text("DojoNotCleared", menu.transform, true).gameObject;
 		selector.LockedText = Kit.Text("DojoLocked", menu.transform, true).gameObject;
 		selector.LockedExplanation = Kit.Text("DojoLockedExplanation", menu.transform, true).gameObject;
-		selector.StartButton = Kit.Button("StartButton", menu.transform, clicks.InFrame(selector.OnStart));
-		Kit.Button("DojoTestButton", menu.transform, clicks.InFrame(() => master.StartCourse("DojoTest")));
+		selector.StartButton = Kit.Button("StartButton", menu.transform, selector.OnStart);
+		Kit.Button("DojoTestButton", menu.transform, () => master.StartCourse("DojoTest"));
 
 		// Left and right on the selector (or a click on an arrow) scroll the courses.
 		GameObject scroller = Kit.Obj("CourseSelector", menu.transform);
@@ -111,30 +110,6 @@ public static class DojoScene
 		master.DojoMenu = menu;
 		master.ProgressRing = ring;
 		return master;
-	}
-
-	// Unity's event system sends a click during a frame's updates, before ScriptHub (order 1000)
-	// counts the frame, so a course script's first update sees frame 1 (Dojo6Dan and Dojo9Dan
-	// build their shooters there). The host clicks between frames: the start buttons hand their
-	// clicks on to the next frame's updates through this.
-	public class Clicks : MonoBehaviour
-	{
-		UnityAction pending;
-
-		public UnityAction InFrame(UnityAction click)
-		{
-			return () => pending = click;
-		}
-
-		void Update()
-		{
-			UnityAction click = pending;
-			pending = null;
-			if (click != null)
-			{
-				click();
-			}
-		}
 	}
 
 	static Image Arrow(string name, Transform parent, UnityAction onClick)

@@ -160,6 +160,7 @@ public class Runner
 		});
 	}
 
+	// A UI event on the named object, handled in the next frame as the event system would.
 	void Find<T>(string name, Action<T> act)
 	{
 		GameObject go = GameObject.Find(name);
@@ -169,7 +170,8 @@ public class Runner
 			output.WriteLine("[Host] no active " + typeof(T).Name + " named " + name);
 			return;
 		}
-		act(component);
+		EngineHost.Post(() => act(component));
+		Frames(1);
 	}
 
 	public string StateLine()

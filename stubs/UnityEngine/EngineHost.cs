@@ -30,6 +30,7 @@ namespace UnityEngine {
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<(MonoBehaviour owner, string method, float time)> invokes = new List<(MonoBehaviour, string, float)>();
 		static readonly List<(Object target, float time)> destroyQueue = new List<(Object, float)>();
+		static readonly List<Action> posted = new List<Action>();
 
 		public static bool QuitRequested { get; internal set; }
 
@@ -62,6 +63,7 @@ namespace UnityEngine {
 			coroutines.Clear();
 			invokes.Clear();
 			destroyQueue.Clear();
+			posted.Clear();
 			pendingScene = null;
 			activeScene = -1;
 			QuitRequested = false;
@@ -71,6 +73,10 @@ namespace UnityEngine {
 			Random.Reset();
 			AudioListener.pause = false;
 		}
+
+		// The event system's part: UI events the host posts are handled in the next frame, before the
+		// scripts' updates (Unity's EventSystem runs first in the frame).
+		public static void Post(Action uiEvent) { posted.Add(uiEvent); }
 
 		public static void SendApplicationFocus(bool focus) {
 			foreach (var b in behaviours.ToArray()) {
@@ -100,6 +106,8 @@ namespace UnityEngine {
 				if (b.fixedUpdateCall != null && b.enabledAndActive) Run(b.fixedUpdateCall);
 			}
 			Physics.Simulate();
+			foreach (var uiEvent in posted.ToArray()) Run(uiEvent);
+			posted.Clear();
 			foreach (var b in frame) {
 				if (b.updateCall != null && b.enabledAndActive) Run(b.updateCall);
 			}
