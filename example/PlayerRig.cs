@@ -24,7 +24,8 @@ public static class PlayerRig
 
 	static GameObject Item(string name, ItemType type, GameObject effect)
 	{
-		GameObject item = Kit.Prefab(name, "Item", 0.5f);
+		// Dropped items lie one unit below the ship's plane (ScriptHub.DropItem); the radius reaches it.
+		GameObject item = Kit.Prefab(name, "Item", 1);
 		item.GetComponent<CustomPhysics>().InitialVelocity = new Vector3(0, 0, -0.05f);
 		Kit.Add<CommonItemBehavior>(item, i => { i.type = type; i.ItemEffect = effect; });
 		return item;
@@ -74,6 +75,8 @@ public static class PlayerRig
 		cleaner.AddComponent<SphereCollider>().radius = 0;
 
 		GameObject chest = Kit.Prefab("Chest", "EnemyShip", 1);
+		// Mission chests appear above the play area and drift down into it to be shot open.
+		chest.GetComponent<CustomPhysics>().InitialVelocity = new Vector3(0, 0, -0.05f);
 		Kit.Add<CommonEnemyBehavior>(chest, e => e.MaxHP = 10);
 
 		Kit.Add<StaticPrefabDispenser>(managers, d =>
