@@ -42,8 +42,10 @@ public static class LevelPrefabs
 			l.Wave4Enemy1 = Enemy<Level2Wave4Enemy1>("Level 2 Wave 4 Enemy 1", 60, 1500, Drops(3, 0, false, true), e => e.Bullet = bullet);
 			l.Wave4Enemy2 = Enemy<Level2Wave4Enemy2>("Level 2 Wave 4 Enemy 2", 60, 1500, Drops(3, 0, true), e => e.Bullet = bio);
 			l.MissionObject = Mission<Level2Mission>(2, 1200, m => m.ProgressTextKey = "Mission2Progress");
-			// The circle the player must stay in: its x scale is its radius.
-			Kit.Obj("Mission Circle", l.MissionObject.transform).AddComponent<SpriteRenderer>().transform.localScale = new Vector3(8, 1, 8);
+			// The circle the player must stay in: its x scale is its radius; its glow blinks with it.
+			GameObject circle = Kit.Obj("Mission Circle", l.MissionObject.transform);
+			circle.AddComponent<SpriteRenderer>().transform.localScale = new Vector3(8, 1, 8);
+			Kit.Obj("Mission Circle Glow", circle.transform).AddComponent<SpriteRenderer>().gameObject.AddComponent<ShowOrHideWithParent>();
 			l.MissionEnemy = Enemy<Level2MissionEnemy>("Level 2 Mission Enemy", 10, 300, Drops(1, 0), e => e.Bullet = bullet);
 			GameObject[] t = Turrets(l.Boss = Boss("Level 2 Boss", 30000, 300, 300, 400), -3, 0, 3);
 			Kit.Add<Level2Boss>(l.Boss, b =>
