@@ -27,7 +27,8 @@ public static class LevelPrefabs
 			l.Wave5Enemy2 = Enemy<Level1Wave5Enemy2>("Level 1 Wave 5 Enemy 2", 40, 1000, Drops(3, 0, true), e => e.Bullet = bullet);
 			l.MissionObject = Mission<Level1Mission>(1, 1800, m => m.ProgressTextKey = "Mission1Progress");
 			l.MissionEnemy = Enemy<Level1MissionEnemy>("Level 1 Mission Enemy", 3, 100, Drops(0, 1));
-			GameObject[] t = Turrets(l.Boss = Boss("Level 1 Boss", 20000, 300, 400), -3, -1, 1, 3);
+			l.Boss = Boss("Level 1 Boss", 20000, 300, 400);
+			GameObject[] t = Turrets(l.Boss, -3, -1, 1, 3);
 			Kit.Add<Level1Boss>(l.Boss, b => { b.Bullet = bullet; b.PointyBullet = pointy; b.Laser = laser; b.Turret0 = t[0]; b.Turret1 = t[1]; b.Turret2 = t[2]; b.Turret3 = t[3]; });
 		});
 	}
@@ -47,7 +48,8 @@ public static class LevelPrefabs
 			circle.AddComponent<SpriteRenderer>().transform.localScale = new Vector3(8, 1, 8);
 			Kit.Obj("Mission Circle Glow", circle.transform).AddComponent<SpriteRenderer>().gameObject.AddComponent<ShowOrHideWithParent>();
 			l.MissionEnemy = Enemy<Level2MissionEnemy>("Level 2 Mission Enemy", 10, 300, Drops(1, 0), e => e.Bullet = bullet);
-			GameObject[] t = Turrets(l.Boss = Boss("Level 2 Boss", 30000, 300, 300, 400), -3, 0, 3);
+			l.Boss = Boss("Level 2 Boss", 30000, 300, 300, 400);
+			GameObject[] t = Turrets(l.Boss, -3, 0, 3);
 			Kit.Add<Level2Boss>(l.Boss, b =>
 			{
 				b.Bullet = bullet;
@@ -73,7 +75,8 @@ public static class LevelPrefabs
 			l.Wave3Enemy2 = Enemy<Level3Wave3Enemy2>("Level 3 Wave 3 Enemy 2", 200, 5000, Drops(5, 0, false, true), e => e.Bullet = bullet);
 			GameObject target = Enemy<Level3MissionEnemy>("Level 3 Mission Enemy", 1000, 5000, Drops(5, 0), e => e.Bullet = bullet);
 			l.MissionObject = Mission<Level3Mission>(3, 1800, m => { m.ProgressTextKey = "Mission3Progress"; m.MissionEnemyPrefab = target; });
-			GameObject[] t = Turrets(l.Boss = Boss("Level 3 Boss", 40000, 400, 400, 400), -3, -1, 1, 3);
+			l.Boss = Boss("Level 3 Boss", 40000, 400, 400, 400);
+			GameObject[] t = Turrets(l.Boss, -3, -1, 1, 3);
 			Kit.Add<Level3Boss>(l.Boss, b =>
 			{
 				b.Phase1Bullet = Bullet<Level3BossPhase1Bullet>("Level 3 Boss Phase 1 Bullet", s => s.SubBullet = bullet);
@@ -96,7 +99,8 @@ public static class LevelPrefabs
 			l.Wave2Enemy = Enemy<Level4Wave2Enemy>("Level 4 Wave 2 Enemy", 5, 150, Drops(0, 2), e => { e.Bullet = pointy; e.BulletBio = bio; });
 			l.Wave4Enemy = Enemy<Level4Wave4Enemy>("Level 4 Wave 4 Enemy", 5, 150, Drops(0, 2), e => e.Bullet = bullet);
 			l.MissionObject = Mission<Level4Mission>(4, 1800, m => m.ProgressTextKey = "Mission4Progress");
-			GameObject[] t = Turrets(l.Boss = Boss("Level 4 Boss", 50000, 400, 400, 500), -3, 0, 3);
+			l.Boss = Boss("Level 4 Boss", 50000, 400, 400, 500);
+			GameObject[] t = Turrets(l.Boss, -3, 0, 3);
 			Kit.Add<Level4Boss>(l.Boss, b =>
 			{
 				b.Phase1FastBullet = pointy;
@@ -122,7 +126,8 @@ public static class LevelPrefabs
 			l.MissionObject = Mission<Level5Mission>(5, 1800, m => m.ProgressTextKey = "Mission5Progress");
 			Kit.Obj("Mission Arrows", l.MissionObject.transform).AddComponent<SpriteRenderer>();
 			l.MissionEnemy = Enemy<Level5MissionEnemy>("Level 5 Mission Enemy", 300, 5000, Drops(5, 0), e => e.Bullet = bio);
-			GameObject[] t = Turrets(l.Boss = Boss("Level 5 Boss", 60000, 400, 400, 400, 500), -3, 0, 3);
+			l.Boss = Boss("Level 5 Boss", 60000, 400, 400, 400, 500);
+			GameObject[] t = Turrets(l.Boss, -3, 0, 3);
 			CommonBossBehavior common = l.Boss.GetComponent<CommonBossBehavior>();
 			common.ShouldBlowUp = true;
 			common.Shield = Kit.Obj("Level 5 Boss Shield", l.Boss.transform);
@@ -155,6 +160,7 @@ public static class LevelPrefabs
 		return new DropSetupStruct { LargeCoin = largeCoins, SmallCoin = smallCoins, PowerUp = powerUp, Bomb = bomb };
 	}
 
+	// An enemy with its own script; the big ones (100 HP or more) are larger targets.
 	static GameObject Enemy<T>(string name, int hp, int score, DropSetupStruct drops, System.Action<T> setUp = null) where T : Component
 	{
 		GameObject enemy = Kit.Prefab(name, "EnemyShip", hp < 100 ? 0.8f : 1.5f);
