@@ -73,7 +73,7 @@ public static class GameScene
 		var levels = new GameObject[5];
 
 		levels[0] = Terrain("Level 1 Terrain", root, new Vector3(-500, -10, 0), 20);
-		Kit.Add<Level1Terrain>(levels[0], t => t.BambooPrefab = Art("Bamboo"));
+		Kit.Add<Level1Terrain>(levels[0], t => t.BambooPrefab = EngineHost.MakePrefab(Kit.Obj("Bamboo")));
 
 		levels[1] = Terrain("Level 2 Terrain", root, new Vector3(0, -10, 0), 20);
 		levels[1].AddComponent<Level2Terrain>();
@@ -92,15 +92,11 @@ public static class GameScene
 		Kit.Obj("Lava", new Vector3(0, -10, 200), levels[3].transform).AddComponent<MeshRenderer>().transform.localScale = new Vector3(100, 1, 100);
 		Kit.Add<Level4Terrain>(levels[3], t => { t.lavaEruptionPrefab = PlayerRig.Explosion("Lava Eruption"); t.maxOffset = 0.1f; t.minAlbedo = 0.5f; });
 		// Under the play area, it drops coins by the ship as the terrain carries it past (about frame 1800).
-		GameObject gold = Kit.Obj("Gold Source", new Vector3(0, -10, 60), levels[3].transform);
-		gold.AddComponent<ScriptHub>();
-		gold.AddComponent<LevelEventReceiver>();
+		GameObject gold = LevelTime(Kit.Obj("Gold Source", new Vector3(0, -10, 60), levels[3].transform));
 		gold.AddComponent<ParticleSystem>();
 		gold.AddComponent<GoldSource>();
 
-		levels[4] = Kit.Obj("Level 5 Starfield", new Vector3(0, -50, 0), root.transform);
-		levels[4].AddComponent<ScriptHub>();
-		levels[4].AddComponent<LevelEventReceiver>();
+		levels[4] = LevelTime(Kit.Obj("Level 5 Starfield", new Vector3(0, -50, 0), root.transform));
 		Kit.Add<StarfieldScrolling>(levels[4], s =>
 		{
 			s.velocity = 0.01f;
@@ -128,22 +124,22 @@ public static class GameScene
 		Kit.Add<LevelBackgrounds>(root, b => b.Backgrounds = levels);
 	}
 
-	// A terrain scrolling down its slope: it counts its frames from its level's start, as the levels do.
-	static GameObject Terrain(string name, GameObject root, Vector3 position, float slope)
+	// A hub that counts its frames from its level's start, as the levels do: a rewind to the start then
+	// never takes it below frame 0, where it would go back to a pool.
+	static GameObject LevelTime(GameObject go)
 	{
-		GameObject terrain = Kit.Obj(name, position, root.transform);
-		terrain.transform.rotation = Quaternion.Euler(slope, 0, 0);
-		terrain.AddComponent<ScriptHub>();
-		terrain.AddComponent<CustomPhysics>();
-		terrain.AddComponent<LevelEventReceiver>();
-		return terrain;
+		go.AddComponent<ScriptHub>();
+		go.AddComponent<LevelEventReceiver>();
+		return go;
 	}
 
-	static GameObject Art(string name)
+	// A terrain scrolling down its slope.
+	static GameObject Terrain(string name, GameObject root, Vector3 position, float slope)
 	{
-		GameObject art = EngineHost.MakePrefab(Kit.Obj(name));
-		art.AddComponent<MeshRenderer>();
-		return art;
+		GameObject terrain = LevelTime(Kit.Obj(name, position, root.transform));
+		terrain.transform.rotation = Quaternion.Euler(slope, 0, 0);
+		terrain.AddComponent<CustomPhysics>();
+		return terrain;
 	}
 
 	static GameObject Stars(string name, GameObject parent, bool galaxy)
@@ -225,9 +221,7 @@ public static class GameScene
 	// The mission's intro panel, its progress beside the game area and the success and failure effects.
 	static void MissionPanels(Transform ui, Transform side)
 	{
-		GameObject intro = Kit.Obj("Mission Panel", ui);
-		intro.AddComponent<ScriptHub>();
-		intro.AddComponent<LevelEventReceiver>();
+		GameObject intro = LevelTime(Kit.Obj("Mission Panel", ui));
 		Kit.Add<MissionPanelController>(intro, m =>
 		{
 			m.Panel = Kit.Image("Mission Panel Background", intro.transform);
@@ -237,9 +231,7 @@ public static class GameScene
 			m.MissionStart = Kit.Source(Kit.Obj("Mission Start Sound", intro.transform));
 		});
 
-		GameObject progress = Kit.Obj("Mission Progress Panel", side);
-		progress.AddComponent<ScriptHub>();
-		progress.AddComponent<LevelEventReceiver>();
+		GameObject progress = LevelTime(Kit.Obj("Mission Progress Panel", side));
 		Transform p = progress.transform;
 		Kit.Add<MissionProgressPanelController>(progress, m =>
 		{

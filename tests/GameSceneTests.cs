@@ -315,6 +315,12 @@ public class GameSceneTests : GameTest
 		Assert.Empty(Errors);
 	}
 
+	// What the mission's chests hold, from left to right.
+	static List<DropSetupStruct> ChestDrops()
+	{
+		return Spawned("Chest").OrderBy(c => c.transform.position.x).Select(c => c.GetComponent<CommonEnemyBehavior>().Drops).ToList();
+	}
+
 	// Job 13
 	[Fact]
 	public void MissionSucceedsAndItsChestsGiveAMedalALifeAPowerUpAndCoins()
@@ -332,7 +338,7 @@ public class GameSceneTests : GameTest
 		Assert.Contains("[Text] Progress Text: Inside the circle", Output.ToString());
 		Assert.Empty(Spawned("Chest"));
 		Run("wait 1200");
-		List<DropSetupStruct> drops = Spawned("Chest").OrderBy(c => c.transform.position.x).Select(c => c.GetComponent<CommonEnemyBehavior>().Drops).ToList();
+		List<DropSetupStruct> drops = ChestDrops();
 		Assert.Equal(4, drops.Count);
 		Assert.True(drops[0].Medal);
 		Assert.True(drops[1].Life);
@@ -356,7 +362,7 @@ public class GameSceneTests : GameTest
 		Run("wait 130", "press LeftShift G", "hold Vertical 40", "wait 3800");
 		Run(failing.Split('\n'));
 		Run("wait 20");
-		List<DropSetupStruct> drops = Spawned("Chest").OrderBy(c => c.transform.position.x).Select(c => c.GetComponent<CommonEnemyBehavior>().Drops).ToList();
+		List<DropSetupStruct> drops = ChestDrops();
 		Assert.Equal(2, drops.Count);
 		Assert.True(drops[0].Bomb);
 		Assert.True(drops[1].PowerUp);
