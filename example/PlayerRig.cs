@@ -120,6 +120,8 @@ public static class PlayerRig
 		GameObject ship = Kit.Obj("PlayerShip", new Vector3(0, 0, -10));
 		ship.layer = LayerMask.NameToLayer("PlayerShip");
 		ship.AddComponent<ScriptHub>();
+		// Records the ship's position, so a rewind takes it back.
+		ship.AddComponent<CustomPhysics>();
 		Kit.Add<PlayerStateMachine>(ship, s => { s.RespawnTime = 60; s.BombCooldownTime = 120; s.InvincibleTime = 180; });
 		ship.AddComponent<SphereCollider>().radius = 0.3f;
 		ship.AddComponent<LevelEventReceiver>();

@@ -448,7 +448,8 @@ public class GameSceneTests : GameTest
 		int score = Number("score");
 		Assert.True(score > 0);
 		var enemies = Spawned("Level 1 Wave 1 Enemy").Select(e => (e, e.transform.position, e.GetComponent<CommonEnemyBehavior>().CurrentHP)).ToList();
-		Run("hold Shoot 119");
+		Vector3 ship = Ship.position;
+		Run("hold Shoot Horizontal=1 119");
 		Assert.True(Number("score") > score);
 		int penalty = Number("score") / 10;
 		Assert.Contains(Spawned("Level 1 Wave 1 Enemy"), e => enemies.All(x => x.Item1 != e));
@@ -464,6 +465,7 @@ public class GameSceneTests : GameTest
 			Near(position, enemy.transform.position);
 			Assert.Equal(hp, enemy.GetComponent<CommonEnemyBehavior>().CurrentHP);
 		}
+		Near(ship, Ship.position);
 		Assert.True(Find("Main Camera").GetComponent<MotionBlur>().enabled);
 
 		Run("wait 10");

@@ -30,6 +30,7 @@ public abstract class GameTest : IDisposable
 		ScriptHub.GameIsPaused = false;
 		ScriptHub.GameIsRewinding = false;
 		ScriptHub.EnemyBulletCount = 0;
+		XInputDotNetPure.GamePad.SetConnected(XInputDotNetPure.PlayerIndex.One, false);
 		Console.SetOut(Output);
 		Application.logMessageReceived += OnLog;
 		Runner = new Runner(Output);

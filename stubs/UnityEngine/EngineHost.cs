@@ -220,12 +220,7 @@ namespace UnityEngine {
 		static void Deactivate(Component c) {
 			if (c is Behaviour b && b.enabledAndActive) {
 				b.enabledAndActive = false;
-				if (b is MonoBehaviour mb) {
-					Call(mb, mb.messages.OnDisable);
-					foreach (var co in coroutines) {
-						if (co.owner == mb) co.done = true;
-					}
-				}
+				if (b is MonoBehaviour mb) Call(mb, mb.messages.OnDisable);
 			}
 		}
 
@@ -250,6 +245,12 @@ namespace UnityEngine {
 			if (go.live) {
 				foreach (var c in go.components.ToArray()) {
 					if (active) Activate(c); else Deactivate(c);
+				}
+				// Deactivating an object stops its coroutines; disabling a script does not.
+				if (!active) {
+					foreach (var co in coroutines) {
+						if (co.owner.gameObject == go) co.done = true;
+					}
 				}
 			}
 			foreach (var child in go.transform.children.ToArray()) {
