@@ -1,14 +1,9 @@
-using System.Collections.Generic;
-using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.UI;
 
 // Scene 3: the levels, the player, the managers on "LevelManager", the backgrounds and the UI.
 public static class GameScene
 {
-	static TextAsset attractReplay;
-
 	public static void Build()
 	{
 		GameObject managers = Kit.Obj("LevelManager");
@@ -18,7 +13,7 @@ public static class GameScene
 		GameObject ship = PlayerRig.Build(managers, null);
 		managers.AddComponent<LevelEventReceiver>();
 		Kit.Add<AttractModeScript>(managers, a => a.FrameBeforeTitileScreen = 3600);
-		ship.GetComponent<PlayerController>().AttractModeReplay = AttractReplay();
+		ship.GetComponent<PlayerController>().AttractModeReplay = Kit.Asset("AttractModeReplay.rep");
 
 		GameObject entry = Kit.Obj("Ship Entry");
 		var animator = entry.AddComponent<Animator>();
@@ -41,29 +36,6 @@ public static class GameScene
 
 		Backgrounds();
 		Interface(canvas, managers.GetComponent<PauseManager>());
-	}
-
-	// The built-in replay of the attract mode: level 1 flown weaving from side to side while shooting.
-	static TextAsset AttractReplay()
-	{
-		if (attractReplay == null)
-		{
-			var record = new PlayerController.InputRecord { inputRecord = new List<List<PlayerController.InputFrame>>() };
-			for (int level = 0; level < 5; ++level)
-			{
-				record.inputRecord.Add(new List<PlayerController.InputFrame>());
-			}
-			for (int i = 0; i < 3600; ++i)
-			{
-				record.inputRecord[0].Add(new PlayerController.InputFrame { moveX = i / 120 % 2 == 0 ? 1 : -1, fire = true, bomb = i % 900 == 450 });
-			}
-			var data = new MemoryStream();
-#pragma warning disable SYSLIB0011 // the game's replays are BinaryFormatter data
-			new BinaryFormatter().Serialize(data, record);
-#pragma warning restore SYSLIB0011
-			attractReplay = new TextAsset(data.ToArray());
-		}
-		return attractReplay;
 	}
 
 	// Each level's backgrounds, shown while the level runs (see LevelBackgrounds).

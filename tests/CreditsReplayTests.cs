@@ -1,10 +1,22 @@
 using System.IO;
 using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
-// Scenes 2 and 4: the leaderboard after a clear, saving the recorded run as a replay.
+// Scenes 2 and 4, the replays and attract mode: the leaderboard after a clear, credits from the menu,
+// saving the recorded run and playing it back, the built-in replay when the title is left idle.
 public class CreditsReplayTests : GameTest
 {
+	static int Scene
+	{
+		get { return SceneManager.GetActiveScene().buildIndex; }
+	}
+
+	static int LevelFrame
+	{
+		get { return ScriptHub.PlayerShip.GetComponent<ScriptHub>().FrameNumber; }
+	}
 	void Clear(int score)
 	{
 		StaticGameSettings.ClearState = StaticGameSettings.ClearStateEnum.NormalEnding;
@@ -21,7 +33,7 @@ public class CreditsReplayTests : GameTest
 		Assert.Equal("???", ReloadedSave().HighScores[2].name);
 
 		Run("press Pause", "wait 1500");
-		Assert.Equal(StaticGameSettings.SceneNumber_Credits, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+		Assert.Equal(StaticGameSettings.SceneNumber_Credits, Scene);
 
 		Run("type NameField Ace", "click OKButton");
 		Assert.Contains("[Text] Names1to5: DorteDex | Panda | <color=red>Ace | </color>Panda", Output.ToString());
@@ -55,10 +67,10 @@ public class CreditsReplayTests : GameTest
 	{
 		EnterMenu();
 		Run("click CreditsButton", "wait 2");
-		Assert.Equal(StaticGameSettings.SceneNumber_Credits, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
-		Assert.False(UnityEngine.GameObject.Find("NormalEndingText").GetComponent<UnityEngine.UI.Text>().enabled);
-		Assert.False(UnityEngine.GameObject.Find("TrueEndingText").GetComponent<UnityEngine.UI.Text>().enabled);
-		Assert.Null(UnityEngine.GameObject.Find("NameField"));
+		Assert.Equal(StaticGameSettings.SceneNumber_Credits, Scene);
+		Assert.False(GameObject.Find("NormalEndingText").GetComponent<UnityEngine.UI.Text>().enabled);
+		Assert.False(GameObject.Find("TrueEndingText").GetComponent<UnityEngine.UI.Text>().enabled);
+		Assert.Null(GameObject.Find("NameField"));
 		Assert.DoesNotContain("<color=red>", Output.ToString());
 		Run("wait 1270");
 		Assert.Contains("[Scene] 4", Output.ToString());
@@ -82,7 +94,7 @@ public class CreditsReplayTests : GameTest
 		File.Delete(Path.Combine(StaticGameSettings.ReplayFolder(), "boss.rep"));
 		Run("click PlayReplay");
 		Assert.Contains("[Text] ReplayError: Cannot open", Output.ToString());
-		Assert.NotNull(UnityEngine.GameObject.Find("LoadReplayPanel"));
+		Assert.NotNull(GameObject.Find("LoadReplayPanel"));
 	}
 
 	[Fact]
@@ -97,12 +109,65 @@ public class CreditsReplayTests : GameTest
 		Run("hold Shoot 60");
 		Start(StaticGameSettings.SceneNumber_SaveReplay);
 		Run("wait 2");
-		Assert.Equal(StaticGameSettings.SceneNumber_SaveReplay, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+		Assert.Equal(StaticGameSettings.SceneNumber_SaveReplay, Scene);
 		Run("click SaveReplayButton");
 		Assert.Contains("[Host] SaveReplayButton is not interactable", Output.ToString());
 
 		Run("type ReplayNameField run1", "click SaveReplayButton", "wait 1");
 		Assert.True(File.Exists(Path.Combine(StaticGameSettings.ReplayFolder(), "run1.rep")));
-		Assert.Equal(StaticGameSettings.SceneNumber_MainMenu, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+		Assert.Equal(StaticGameSettings.SceneNumber_MainMenu, Scene);
+	}
+
+	[Fact]
+	public void APlayedBackReplayMakesTheSameScoreAtTheSameFrame()
+	{
+		SaveData.Instance.RewindEnabled = false;
+		Start(StaticGameSettings.SceneNumber_Game);
+		Run("hold Shoot Horizontal=-1 300", "hold Shoot Horizontal=1 400", "hold Shoot Slow 300", "press Bomb", "hold Shoot 200");
+		int frame = LevelFrame, score = PlayerDataManager.PlayerScore, lives = PlayerDataManager.PlayerLives;
+		Vector3 ship = ScriptHub.PlayerShip.transform.position;
+		Assert.True(score > 0);
+		Start(StaticGameSettings.SceneNumber_SaveReplay);
+		Run("type ReplayNameField run", "click SaveReplayButton", "wait 1");
+
+		SaveData.Instance.Difficulty = 1;
+		Run("wait 1", "press Space", "wait 40", "click ReplayButton", "type ReplayName run", "click PlayReplay", "wait 40");
+		Assert.Equal(StaticGameSettings.SceneNumber_Game, Scene);
+		Assert.True(StaticGameSettings.IsReplaying);
+		while (LevelFrame < frame)
+		{
+			Run("wait 1");
+		}
+		Assert.Equal(score, PlayerDataManager.PlayerScore);
+		Assert.Equal(lives, PlayerDataManager.PlayerLives);
+		Assert.Equal(ship, ScriptHub.PlayerShip.transform.position);
+		Assert.Equal(0, SaveData.Instance.Difficulty);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void TheIdleTitlePlaysTheBuiltInReplayUntilAKeyOrItsTimeIsUp()
+	{
+		Start(StaticGameSettings.SceneNumber_MainMenu);
+		Run("wait 1260");
+		Assert.Equal(StaticGameSettings.SceneNumber_Game, Scene);
+		Assert.True(StaticGameSettings.AttractMode);
+		Assert.False(SaveData.Instance.RewindEnabled);
+		Assert.Equal(PlayerController.RecordModeEnum.Replay, ScriptHub.PlayerShip.GetComponent<PlayerController>().RecordMode);
+		Run("wait 900");
+		Assert.True(PlayerDataManager.PlayerScore > 0);
+		Run("press Space", "wait 1");
+		Assert.Equal(StaticGameSettings.SceneNumber_MainMenu, Scene);
+		Assert.Null(GameObject.Find("MainMenu"));
+
+		while (Scene != StaticGameSettings.SceneNumber_Game)
+		{
+			Run("wait 1");
+		}
+		Run("wait 3600");
+		Assert.Equal(StaticGameSettings.SceneNumber_Game, Scene);
+		Run("wait 1");
+		Assert.Equal(StaticGameSettings.SceneNumber_MainMenu, Scene);
+		Assert.Empty(Errors);
 	}
 }
