@@ -44,4 +44,24 @@ public class CoreTests : GameTest
 		Assert.Same(first, ObjectPoolManager.GetFromPool(prefab));
 		Assert.True(first.activeSelf);
 	}
+
+	// The random numbers of two hubs spawned by the level manager's hub right after the scene loads.
+	int[] SpawnedRandomNumbers(int globalSeed)
+	{
+		ScriptHub.GlobalSeed = globalSeed;
+		Start(StaticGameSettings.SceneNumber_Game);
+		ScriptHub spawner = ScriptHub.LevelManagerObject.GetComponent<ScriptHub>();
+		ScriptHub first = spawner.Spawn(PlayerRig.EnemyBullet).GetComponent<ScriptHub>();
+		ScriptHub second = spawner.Spawn(PlayerRig.EnemyBullet).GetComponent<ScriptHub>();
+		return new[] { first.NextLocalRandom, first.NextLocalRandom, second.NextLocalRandom };
+	}
+
+	[Fact]
+	public void SpawnSeedsEachHubFromTheSpawnersSequenceSoTheGlobalSeedRepeatsTheRun()
+	{
+		int[] run = SpawnedRandomNumbers(5);
+		Assert.NotEqual(run[0], run[2]);
+		Assert.Equal(run, SpawnedRandomNumbers(5));
+		Assert.NotEqual(run, SpawnedRandomNumbers(6));
+	}
 }
