@@ -122,8 +122,8 @@ public class CreditsReplayTests : GameTest
 	public void APlayedBackReplayMakesTheSameScoreAtTheSameFrame()
 	{
 		SaveData.Instance.RewindEnabled = false;
-		Start(StaticGameSettings.SceneNumber_Game);
-		Run("hold Shoot Horizontal=-1 300", "hold Shoot Horizontal=1 400", "hold Shoot Slow 300", "press Bomb", "hold Shoot 200");
+		EnterMenu();
+		Run("click StartButton", "wait 40", "hold Shoot Horizontal=-1 300", "hold Shoot Horizontal=1 400", "hold Shoot Slow 300", "press Bomb", "hold Shoot 200");
 		int frame = LevelFrame, score = PlayerDataManager.PlayerScore, lives = PlayerDataManager.PlayerLives;
 		Vector3 ship = ScriptHub.PlayerShip.transform.position;
 		Assert.True(score > 0);
