@@ -41,6 +41,16 @@ public static class DojoScene
 		var data = managers.GetComponent<PlayerDataManager>();
 		data.LivesAtStart_Casual = data.LivesAtStart_Hardcore = 999;
 
+		// The ship enters through a wormhole, which leaves the dojo idle; Pause skips it.
+		GameObject wormhole = Kit.Obj("Wormhole");
+		var entry = ScriptableObject.CreateInstance<EntryAnimationBehavior>();
+		entry.IsWormholeEntryAnimation = true;
+		var animator = wormhole.AddComponent<Animator>();
+		animator.AddState("Wormhole", 3, entry);
+		animator.AddState("Arrived", 1);
+		animator.AddTransition("Wormhole", "Arrived", "ExitTrigger", true);
+		Kit.Add<WormholeEntryAnimationSoundPlayer>(wormhole, w => w.Sounds = new[] { Kit.Source(Kit.Obj("Wormhole Sound", wormhole.transform), Kit.Clip("Wormhole", 5)) });
+
 		Transform canvas = Kit.Obj("Canvas").AddComponent<Canvas>().transform;
 		GameObject menu = Kit.Obj("DojoMenu", canvas);
 		var master = Master(menu, Kit.Image("ProgressRing", canvas));
