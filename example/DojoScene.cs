@@ -83,8 +83,8 @@ public static class DojoScene
 		scroller.AddComponent<EventTrigger>().triggers.Add(move);
 
 		var effects = Kit.Obj("SuccessFailedEffects").AddComponent<SuccessFailedEffectsController>();
-		effects.SuccessEffect = Effect("SuccessEffect", "successEffect", effects.transform);
-		effects.FailedEffect = Effect("FailedEffect", "failedEffect", effects.transform);
+		effects.SuccessEffect = Kit.Effect("SuccessEffect", "successEffect", effects.transform);
+		effects.FailedEffect = Kit.Effect("FailedEffect", "failedEffect", effects.transform);
 
 		// At 120 BPM a bar lasts 2 s; the last bar the player reaches is 64.
 		GameObject music = Kit.Obj("DynamicMusicPlayer");
@@ -126,15 +126,5 @@ public static class DojoScene
 	{
 		Button button = Kit.Button(name, parent, onClick);
 		return button.gameObject.AddComponent<Image>();
-	}
-
-	// An effect's animator rests until the controller plays its state, then goes back.
-	static Animator Effect(string name, string state, Transform parent)
-	{
-		var animator = Kit.Obj(name, parent).AddComponent<Animator>();
-		animator.AddState("Hidden", 1);
-		animator.AddState(state, 1);
-		animator.AddTransition(state, "Hidden", null, true);
-		return animator;
 	}
 }

@@ -222,16 +222,7 @@ public static class GameScene
 		});
 
 		GameObject effects = Kit.Obj("Mission Result Effects", ui);
-		Kit.Add<SuccessFailedEffectsController>(effects, e => { e.SuccessEffect = Effect("Success Effect", "successEffect", effects.transform); e.FailedEffect = Effect("Failed Effect", "failedEffect", effects.transform); });
-	}
-
-	static Animator Effect(string name, string state, Transform parent)
-	{
-		var animator = Kit.Obj(name, parent).AddComponent<Animator>();
-		animator.AddState("Hidden", 1);
-		animator.AddState(state, 2);
-		animator.AddTransition(state, "Hidden", null, true);
-		return animator;
+		Kit.Add<SuccessFailedEffectsController>(effects, e => { e.SuccessEffect = Kit.Effect("Success Effect", "successEffect", effects.transform); e.FailedEffect = Kit.Effect("Failed Effect", "failedEffect", effects.transform); });
 	}
 
 	// The amulets sealed so far, shown at each level's end while the level's amulet is summoned.
@@ -258,11 +249,11 @@ public static class GameScene
 		animator.AddTransition("Seal", "Idle", null, true);
 		Kit.Add<AmuletSeal>(seal, a =>
 		{
-			a.EarthAmulet = Panel("Earth Amulet", seal.transform);
-			a.AirAmulet = Panel("Air Amulet", seal.transform);
-			a.WaterAmulet = Panel("Water Amulet", seal.transform);
-			a.FireAmulet = Panel("Fire Amulet", seal.transform);
-			a.AetherAmulet = Panel("Aether Amulet", seal.transform);
+			a.EarthAmulet = Kit.Panel("Earth Amulet", seal.transform);
+			a.AirAmulet = Kit.Panel("Air Amulet", seal.transform);
+			a.WaterAmulet = Kit.Panel("Water Amulet", seal.transform);
+			a.FireAmulet = Kit.Panel("Fire Amulet", seal.transform);
+			a.AetherAmulet = Kit.Panel("Aether Amulet", seal.transform);
 		});
 	}
 
@@ -282,10 +273,10 @@ public static class GameScene
 		menu.RewindMoreText = Hint("RewindMoreHint", r);
 		menu.ContinueText = Hint("ContinueHint", r);
 
-		GameObject pausePanel = menu.PausePanel = Panel("Pause Panel", r);
-		GameObject audioPanel = menu.AudioPanel = Panel("Audio Panel", r);
-		GameObject howToPlay = menu.HowToPlayPanel = Panel("How To Play Panel", r);
-		GameObject confirm = menu.ConfirmPanel = Panel("Confirm Panel", r);
+		GameObject pausePanel = menu.PausePanel = Kit.Panel("Pause Panel", r);
+		GameObject audioPanel = menu.AudioPanel = Kit.Panel("Audio Panel", r);
+		GameObject howToPlay = menu.HowToPlayPanel = Kit.Panel("How To Play Panel", r);
+		GameObject confirm = menu.ConfirmPanel = Kit.Panel("Confirm Panel", r);
 		Transform pause = pausePanel.transform;
 		Kit.Text("PauseTitle", pause, true);
 		Kit.Button("ResumeButton", pause, pauseManager.UnPause);
@@ -295,7 +286,7 @@ public static class GameScene
 		Kit.Button("QuitButton", pause, menu.SetConfirmFlagToQuit);
 		Kit.Button("AudioBackButton", audioPanel.transform, () => Swap(audioPanel, pausePanel));
 
-		var pages = new[] { Panel("How To Play Page 1", howToPlay.transform), Panel("How To Play Page 2", howToPlay.transform), Panel("How To Play Page 3", howToPlay.transform) };
+		var pages = new[] { Kit.Panel("How To Play Page 1", howToPlay.transform), Kit.Panel("How To Play Page 2", howToPlay.transform), Kit.Panel("How To Play Page 3", howToPlay.transform) };
 		var howTo = Kit.Add<HowToPlayPanelController>(howToPlay, h => { h.Pages = pages; h.PageText = Kit.Text("How To Play Page Dots", howToPlay.transform); });
 		Kit.Button("PreviousPageButton", howToPlay.transform, () => howTo.ChangePage(-1));
 		Kit.Button("NextPageButton", howToPlay.transform, () => howTo.ChangePage(1));
@@ -312,14 +303,6 @@ public static class GameScene
 		GameObject hint = Kit.Text(name, parent, true).gameObject;
 		hint.SetActive(false);
 		return hint;
-	}
-
-	// A part of the UI hidden until a script shows it.
-	static GameObject Panel(string name, Transform parent)
-	{
-		GameObject panel = Kit.Obj(name, parent);
-		panel.SetActive(false);
-		return panel;
 	}
 
 	static void Swap(GameObject from, GameObject to)

@@ -65,6 +65,24 @@ public static class Kit
 		return new ObjectPoolManager.ObjectPoolConfig { Prefab = prefab, InitialPoolInHierarchy = holder };
 	}
 
+	// A part of the UI hidden until a script shows it.
+	public static GameObject Panel(string name, Transform parent)
+	{
+		GameObject panel = Obj(name, parent);
+		panel.SetActive(false);
+		return panel;
+	}
+
+	// An effect's animator rests until a script plays its state, then goes back.
+	public static Animator Effect(string name, string state, Transform parent)
+	{
+		var animator = Obj(name, parent).AddComponent<Animator>();
+		animator.AddState("Hidden", 1);
+		animator.AddState(state, 2);
+		animator.AddTransition(state, "Hidden", null, true);
+		return animator;
+	}
+
 	public static Text Text(string name, Transform parent, bool translated = false, string content = "")
 	{
 		var text = Obj(name, parent).AddComponent<Text>();

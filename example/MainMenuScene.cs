@@ -79,13 +79,6 @@ public static class MainMenuScene
 		return button;
 	}
 
-	static GameObject Panel(string name, Transform parent)
-	{
-		GameObject panel = Kit.Obj(name, parent);
-		panel.SetActive(false);
-		return panel;
-	}
-
 	// Title, then a short transition, then the menu; the pause menu's "main menu" goes straight to the menu.
 	static void TitleAnimator(GameObject title, GameObject prompt, GameObject mainMenu)
 	{
@@ -122,7 +115,7 @@ public static class MainMenuScene
 
 	static LoadReplayDialog ReplayPanel(Transform menu, LoadingCanvasController loading)
 	{
-		GameObject panel = Panel("LoadReplayPanel", menu);
+		GameObject panel = Kit.Panel("LoadReplayPanel", menu);
 		var dialog = panel.AddComponent<LoadReplayDialog>();
 		dialog.LoadReplayPanel = panel;
 		dialog.LoadingCanvasController = loading;
@@ -137,7 +130,7 @@ public static class MainMenuScene
 	// Three pages; the first shows the keyboard's or the pad's controls.
 	static GameObject HowToPlayPanel(Transform menu)
 	{
-		GameObject panel = Panel("HowToPlayPanel", menu);
+		GameObject panel = Kit.Panel("HowToPlayPanel", menu);
 		var pages = new GameObject[3];
 		for (int i = 0; i < pages.Length; ++i)
 		{
@@ -162,7 +155,7 @@ public static class MainMenuScene
 	// change the level) and sound, screen and pad options; Back saves them.
 	static GameObject OptionsPanel(Transform menu)
 	{
-		GameObject panel = Panel("OptionsPanel", menu);
+		GameObject panel = Kit.Panel("OptionsPanel", menu);
 		Transform parent = panel.transform;
 		var game = panel.AddComponent<GameOptionsHandler>();
 		game.PracticeToggleTextKey = "PracticeFormat";
@@ -211,7 +204,7 @@ public static class MainMenuScene
 	// Quit asks first; the panel can also go to the credits instead.
 	static void ConfirmPanel(Transform menu)
 	{
-		GameObject panel = Panel("ConfirmPanel", menu);
+		GameObject panel = Kit.Panel("ConfirmPanel", menu);
 		var confirm = panel.AddComponent<ConfirmButtonBehavior>();
 		Kit.Text("QuitQuestion", panel.transform, true);
 		Button("ConfirmYes", panel.transform, confirm.ConfirmEvent);
