@@ -58,7 +58,10 @@ namespace UnityEngine.EventSystems {
 namespace UnityEngine {
 	public class CanvasRenderer : Component {
 		float alpha = 1;
-		public void SetAlpha(float value) { alpha = value; }
+		public void SetAlpha(float value) {
+			alpha = value;
+			GetComponent<UI.Graphic>()?.Refresh();
+		}
 		public float GetAlpha() { return alpha; }
 	}
 
@@ -70,9 +73,20 @@ namespace UnityEngine.UI {
 
 	[RequireComponent(typeof(RectTransform)), RequireComponent(typeof(CanvasRenderer))]
 	public class Graphic : MonoBehaviour, ITicking {
-		public Color color = Color.white;
+		[SerializeField] Color colorValue = Color.white;
 		float fadeFrom, fadeTo, fadeTime, fadeDuration;
 		bool fading;
+
+		public Color color {
+			get { return colorValue; }
+			set {
+				colorValue = value;
+				Refresh();
+			}
+		}
+		protected bool Visible { get { return gameObject.live && isActiveAndEnabled && colorValue.a > 0 && canvasRenderer.GetAlpha() > 0; } }
+		internal virtual void Refresh() { }
+		internal override void OnEngineEnable() { Refresh(); }
 
 		public RectTransform rectTransform { get { return (RectTransform)transform; } }
 		public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>(); } }
@@ -101,23 +115,27 @@ namespace UnityEngine.UI {
 
 	public class Text : MaskableGraphic {
 		[SerializeField] string content = "";
-		string shown;
+		string shown = "";
+		bool wasVisible;
 		public string text {
 			get { return content; }
 			set {
-				if (content == value) return;
 				content = value ?? "";
-				if (gameObject.live && isActiveAndEnabled) Show();
+				Refresh();
 			}
 		}
-		// A text changed while hidden is printed when it is shown again.
-		internal override void OnEngineEnable() {
-			if (shown != null && shown != content) Show();
-			shown = content;
+		// Printed as a player would see it: when it changes while shown, or when it comes into view.
+		internal override void Refresh() {
+			bool visible = Visible;
+			if (visible && (wasVisible ? shown != content : content != "")) {
+				Console.WriteLine("[Text] " + name + ": " + content.Replace("\n", " | "));
+			}
+			if (visible) shown = content;
+			wasVisible = visible;
 		}
-		void Show() {
-			shown = content;
-			Console.WriteLine("[Text] " + name + ": " + content.Replace("\n", " | "));
+		internal override void OnEngineEnable() {
+			wasVisible = false;
+			Refresh();
 		}
 	}
 
