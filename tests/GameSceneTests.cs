@@ -370,6 +370,32 @@ public class GameSceneTests : GameTest
 		Assert.Empty(Errors);
 	}
 
+	// Job 9: the pad vibrates on a bomb's blast, stops when its time is up and on pause, and not when off.
+	[Fact]
+	public void PadVibratesOnABlastAndStopsWhenItsTimeIsUpOrOnPause()
+	{
+		var pad = XInputDotNetPure.PlayerIndex.One;
+		Options(rewind: false);
+		Start(3);
+		// The bomb blasts 30 frames after its first update, the frame after it is thrown.
+		Run("pad on", "wait 130", "press Bomb", "wait 30");
+		Assert.Equal(0, XInputDotNetPure.GamePad.GetVibration(pad));
+		Run("wait 1");
+		Assert.Equal(0.5f, XInputDotNetPure.GamePad.GetVibration(pad));
+		Run("wait 13");
+		Assert.Equal(0, XInputDotNetPure.GamePad.GetVibration(pad));
+		Run("wait 120", "press Bomb", "wait 31");
+		Assert.Equal(0.5f, XInputDotNetPure.GamePad.GetVibration(pad));
+		Run("press Pause");
+		Assert.Equal(0, XInputDotNetPure.GamePad.GetVibration(pad));
+
+		SaveData.Instance.VibrateGamepad = false;
+		Start(3);
+		Run("pad on", "wait 130", "press Bomb", "wait 31");
+		Assert.Equal(0, XInputDotNetPure.GamePad.GetVibration(pad));
+		Assert.Empty(Errors);
+	}
+
 	// Job 14
 	[Fact]
 	public void LosingTheLastLifeWithoutRewindEndsTheGameAndReturnsToTheMenu()

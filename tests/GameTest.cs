@@ -30,8 +30,9 @@ public abstract class GameTest : IDisposable
 		ScriptHub.GameIsPaused = false;
 		ScriptHub.GameIsRewinding = false;
 		ScriptHub.EnemyBulletCount = 0;
-		XInputDotNetPure.GamePad.SetConnected(XInputDotNetPure.PlayerIndex.One, false);
 		Console.SetOut(Output);
+		XInputDotNetPure.GamePad.SetConnected(XInputDotNetPure.PlayerIndex.One, false);
+		XInputDotNetPure.GamePad.SetVibration(XInputDotNetPure.PlayerIndex.One, 0, 0);
 		Application.logMessageReceived += OnLog;
 		Runner = new Runner(Output);
 	}
