@@ -82,7 +82,6 @@ namespace UnityEngine {
 				double ez = Math.Atan2(2.0 * (w * z + x * y), 1 - 2.0 * (x * x + z * z));
 				return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
 			}
-			set { this = Euler(value); }
 		}
 		static float Wrap(double radians) {
 			double d = radians * 180.0 / Math.PI;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public abstract class Collider : Component {
 		[SerializeField] bool enabledFlag = true;
-		public bool isTrigger = true;
 		public Vector3 center;
 		public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
 		public abstract Bounds bounds { get; }

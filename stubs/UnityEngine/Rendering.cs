@@ -117,7 +117,7 @@ namespace UnityEngine {
 
 		public float duration = 1;
 		public float startSpeed = 5;
-		public float startLifetime = 1;
+		const float lifetime = 1;
 		[SerializeField] float emissionRate = 10;
 		[SerializeField] bool playOnAwake = true;
 		float playTime;
@@ -138,7 +138,7 @@ namespace UnityEngine {
 				if (playOnAwake && !playing) Play();
 			}
 			float now = Time.time;
-			while (births.Count > 0 && births.Peek() + startLifetime <= now) births.Dequeue();
+			while (births.Count > 0 && births.Peek() + lifetime <= now) births.Dequeue();
 			if (!playing) return;
 			playTime += Time.deltaTime;
 			int due = (int)(playTime * emissionRate) - (int)((playTime - Time.deltaTime) * emissionRate);
