@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using UnityEngine;
@@ -11,7 +10,6 @@ using XInputDotNetPure;
 public class Runner
 {
 	readonly TextWriter output;
-	readonly Dictionary<string, float> held = new Dictionary<string, float>();
 	static int bossHP = -1;
 
 	public Runner(TextWriter output)

@@ -24,7 +24,6 @@ namespace UnityEngine {
 
 		static List<GameObject> allObjects = new List<GameObject>();
 		static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-		static readonly List<MonoBehaviour> eligible = new List<MonoBehaviour>();
 		internal static readonly List<Collider> colliders = new List<Collider>();
 		internal static readonly List<Component> ticking = new List<Component>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -97,11 +96,7 @@ namespace UnityEngine {
 				}
 			}
 			// Objects created or enabled from here on wait for the next frame.
-			eligible.Clear();
-			foreach (var b in behaviours) {
-				if (b.started && b.enabledAndActive) eligible.Add(b);
-			}
-			var frame = eligible.ToArray();
+			var frame = behaviours.FindAll(b => b.started && b.enabledAndActive);
 			foreach (var b in frame) {
 				if (b.fixedUpdateCall != null && b.enabledAndActive) Run(b.fixedUpdateCall);
 			}
