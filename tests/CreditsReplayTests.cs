@@ -148,14 +148,22 @@ public class CreditsReplayTests : GameTest
 	[Fact]
 	public void TheIdleTitlePlaysTheBuiltInReplayUntilAKeyOrItsTimeIsUp()
 	{
+		int raised = 0;
+		TitleScreenAnimationBehavior.VoidDelegate count = () => ++raised;
+		TitleScreenAnimationBehavior.AttractTimeElapsedEvent += count;
 		Start(StaticGameSettings.SceneNumber_MainMenu);
-		Run("wait 1260");
+		Run("wait 1195");
+		Assert.Equal(0, raised);
+		Run("wait 65");
 		Assert.Equal(StaticGameSettings.SceneNumber_Game, Scene);
+		Assert.Equal(1, raised);
 		Assert.True(StaticGameSettings.AttractMode);
 		Assert.False(SaveData.Instance.RewindEnabled);
 		Assert.Equal(PlayerController.RecordModeEnum.Replay, ScriptHub.PlayerShip.GetComponent<PlayerController>().RecordMode);
 		Run("wait 900");
 		Assert.True(PlayerDataManager.PlayerScore > 0);
+		Assert.Equal(1, raised);
+		TitleScreenAnimationBehavior.AttractTimeElapsedEvent -= count;
 		Run("press Space", "wait 1");
 		Assert.Equal(StaticGameSettings.SceneNumber_MainMenu, Scene);
 		Assert.Null(GameObject.Find("MainMenu"));

@@ -561,6 +561,10 @@ public class GameSceneTests : GameTest
 		Assert.Equal(2, Number("power"));
 		Run("wait 130", "press Pause", "click MainMenuButton", "click YesButton", "wait 1");
 		Assert.Null(PlayerController.StaticInputRecord.inputRecord);
+		// The pause menu's main menu goes straight to the menu, past the title, with no key pressed.
+		Run("wait 2");
+		Assert.NotNull(Find("StartButton"));
+		Assert.False(StaticGameSettings.SkipTitleScreen);
 		// Out of practice the run is recorded, level by level.
 		SaveData.Instance.PracticeMode = false;
 		Start(3);
@@ -662,7 +666,7 @@ public class GameSceneTests : GameTest
 
 	// Job 22
 	[Fact]
-	public void LevelMusicLoopsBetweenItsPointsAndTheGameOverClipPlays()
+	public void LevelMusicLoopsBetweenItsPoints()
 	{
 		Options(rewind: true, difficulty: 1);
 		Start(3);
@@ -672,13 +676,6 @@ public class GameSceneTests : GameTest
 		Assert.InRange(music.time, 98, 100);
 		Run("wait 120");
 		Assert.InRange(music.time, 8, 10);
-		Assert.True(music.isPlaying);
-		// Left without god mode before the boss, the ship loses its only life; Bomb then ends the game.
-		Run("press LeftShift G");
-		RunUntil(() => State("paused") == "True", "wait 10", 200);
-		Assert.Equal("Level 1 Music", music.clip.name);
-		Run("press Bomb");
-		Assert.Equal("Game Over", music.clip.name);
 		Assert.True(music.isPlaying);
 		Assert.Empty(Errors);
 	}

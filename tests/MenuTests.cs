@@ -78,39 +78,6 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void TheIdleTitleRaisesTheAttractEventOnce()
-	{
-		int raised = 0;
-		TitleScreenAnimationBehavior.VoidDelegate count = () => ++raised;
-		TitleScreenAnimationBehavior.AttractTimeElapsedEvent += count;
-		try
-		{
-			Start(1);
-			Run("wait 1195");
-			Assert.Equal(0, raised);
-			Run("wait 60");
-			Assert.Equal(1, raised);
-			Run("wait 600");
-			Assert.Equal(1, raised);
-		}
-		finally
-		{
-			TitleScreenAnimationBehavior.AttractTimeElapsedEvent -= count;
-		}
-	}
-
-	[Fact]
-	public void ThePauseMenusMainMenuGoesStraightToTheMenu()
-	{
-		EnterMenu();
-		Run("click QuitButton");
-		Find<ConfirmButtonBehavior>("ConfirmPanel").GoToMainManu();
-		Run("wait 3");
-		Assert.NotNull(GameObject.Find("StartButton"));
-		Assert.False(StaticGameSettings.SkipTitleScreen);
-	}
-
-	[Fact]
 	public void StartShowsAHintSlidesTheLoadingScreenAndLoadsTheGame()
 	{
 		EnterMenu();
