@@ -65,6 +65,7 @@ public class LoadingCanvasController : MonoBehaviour {
 		StaticGameSettings.IsReplaying = true;
 		StaticGameSettings.AttractMode = false;
 		SaveData.Instance.RewindEnabled = false;
+		SaveData.Instance.PracticeMode = false;
 		StaticGameSettings.ReplayToLoad = filename;
 		targetScene = 3;
 		LoadGame ();

@@ -131,6 +131,7 @@ public class CreditsReplayTests : GameTest
 		Run("type ReplayNameField run", "click SaveReplayButton", "wait 1");
 
 		SaveData.Instance.Difficulty = 1;
+		SaveData.Instance.PracticeMode = true;
 		Run("wait 1", "press Space", "wait 40", "click ReplayButton", "type ReplayName run", "click PlayReplay", "wait 40");
 		Assert.Equal(StaticGameSettings.SceneNumber_Game, Scene);
 		Assert.True(StaticGameSettings.IsReplaying);
