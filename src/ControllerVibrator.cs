@@ -75,6 +75,9 @@ public class ControllerVibrator : MonoBehaviour {
 
     void OnDestroy() {
         PauseManager.PauseEvent -= OnPause;
+        // A vibration still running when the scene changes is stopped with it.
+        if (isVibrating && !stopChecking)
+            GamePad.SetVibration(playerIndex, 0f, 0f);
     }
 
     void OnPause() {

@@ -581,13 +581,16 @@ public class GameSceneTests : GameTest
 	{
 		Options(rewind: false, practiceLevel: 5);
 		Start(3);
-		Run("wait 130", "press LeftShift G", "press LeftShift M");
+		Run("pad on", "wait 130", "press LeftShift G", "press LeftShift M");
 		Assert.Equal("11111", State("medals"));
 		RunUntil(() => Find("Aether Amulet") != null, "hold Shoot 10", 1500);
 		Assert.Equal("Aether Amulet Effect(Clone)", Find("Amulet Summon(Clone)").transform.GetChild(0).name);
 		RunUntil(() => State("scene") == "2", "hold Shoot 10", 30);
 		Assert.Equal(StaticGameSettings.ClearStateEnum.TrueEnding, StaticGameSettings.ClearState);
 		Assert.Equal(Number("score"), StaticGameSettings.PlayerScore);
+		// The boss's blast still shakes the pad as the credits load; the scene change stops it.
+		Assert.Contains("[GamePad] One vibration 0.8 0.8", Output.ToString());
+		Assert.Equal(0, XInputDotNetPure.GamePad.GetVibration(XInputDotNetPure.PlayerIndex.One));
 		Assert.Empty(Errors);
 	}
 
