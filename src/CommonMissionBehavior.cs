@@ -243,8 +243,9 @@ public class CommonMissionBehavior : MonoBehaviour {
     }
 
     private void OnMissionHalfwayFail() {
-        // Failures before the start are ignored, and repeated failures report only once.
+        // Failures before the start or after the end are ignored, and repeated failures report only once.
         if (!hasStarted) return;
+        if (hub.FrameNumber >= frameNumberAtMissionStart + MissionTimeInFrames) return;
         if (hasFailedHalfway) return;
         hasFailedHalfway = true;
         if (MissionCompleteEvent != null) {
