@@ -190,10 +190,12 @@ public static class GameScene
 		return highlight;
 	}
 
-	// The mission's intro panel, its progress beside the game area and the success and failure effects.
+	// The mission's intro panel, its progress beside the game area and the success and failure effects;
+	// the panels count their frames through the scene, across the levels.
 	static void MissionPanels(Transform ui, Transform side)
 	{
-		GameObject intro = LevelTime(Kit.Obj("Mission Panel", ui));
+		GameObject intro = Kit.Obj("Mission Panel", ui);
+		intro.AddComponent<ScriptHub>();
 		Kit.Add<MissionPanelController>(intro, m =>
 		{
 			m.Panel = Kit.Image("Mission Panel Background", intro.transform);
@@ -203,7 +205,8 @@ public static class GameScene
 			m.MissionStart = Kit.Source(Kit.Obj("Mission Start Sound", intro.transform));
 		});
 
-		GameObject progress = LevelTime(Kit.Obj("Mission Progress Panel", side));
+		GameObject progress = Kit.Obj("Mission Progress Panel", side);
+		progress.AddComponent<ScriptHub>();
 		Transform p = progress.transform;
 		Kit.Add<MissionProgressPanelController>(progress, m =>
 		{

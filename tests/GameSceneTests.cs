@@ -120,6 +120,9 @@ public class GameSceneTests : GameTest
 		Assert.Equal(new[] { "1", "2", "3", "4", "5" }, levels);
 		Assert.Equal(new[] { "1", "2", "3", "4" }, beaten.OrderBy(l => l));
 		Assert.True(feverSeen);
+		// Each level's mission progress shows once; a finished one does not come back in a later level.
+		var missions = Output.ToString().Split('\n').Where(l => l.StartsWith("[Text] Progress Mission Text: ")).ToList();
+		Assert.Equal(missions.Distinct(), missions);
 
 		// The last boss, not shot, stays whole until its time limit, then leaves and the game is cleared.
 		Run("wait 3650");
