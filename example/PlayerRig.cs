@@ -162,8 +162,8 @@ public static class PlayerRig
 			p.RespawnTime = 60;
 			p.BombCooldownTime = 120;
 			p.InvincibleTime = 180;
-			p.SatelliteLeftBottom = Satellite("Satellite Left Bottom", ship, 5, new Vector3(-1.5f, 0, -1));
-			p.SatelliteRightBottom = Satellite("Satellite Right Bottom", ship, 5, new Vector3(1.5f, 0, -1));
+			p.SatelliteLeftBottom = Satellite("Satellite Left Bottom", ship, 4, new Vector3(-1.5f, 0, -1));
+			p.SatelliteRightBottom = Satellite("Satellite Right Bottom", ship, 4, new Vector3(1.5f, 0, -1));
 			p.SatelliteLeftTop = Satellite("Satellite Left Top", ship, 2, new Vector3(-1.5f, 0, 1));
 			p.SatelliteRightTop = Satellite("Satellite Right Top", ship, 2, new Vector3(1.5f, 0, 1));
 			p.ShootingAudio = Kit.Source(Kit.Obj("Shooting Audio", ship.transform));
