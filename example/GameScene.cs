@@ -340,14 +340,17 @@ public class LevelBackgrounds : MonoBehaviour
 	}
 }
 
-// The host's animation data: the amulet seal's "Seal" state summons the level's amulet as it starts,
-// as the state's animation event would.
+// The host's animation data: the amulet seal's "Seal" state summons the level's amulet as it starts
+// when HasAmulet is set, as the state's animation event would.
 public class SummonOnStateEnter : StateMachineBehaviour
 {
 	public GameObject Summon;
 
 	public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 	{
-		Object.Instantiate(Summon, animator.transform.position, Quaternion.identity);
+		if (Equals(animator.GetParameter("HasAmulet"), true))
+		{
+			Object.Instantiate(Summon, animator.transform.position, Quaternion.identity);
+		}
 	}
 }
