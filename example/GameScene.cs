@@ -34,12 +34,12 @@ public static class GameScene
 		curtain.AddComponent<SpriteRenderer>();
 		Kit.Add<CurtainController>(curtain, c => { c.WaitTimeInFramesBeforeFadeIn = 120; c.FadeInTimeInFrames = 60; c.FadeOutTimeInFrames = 60; });
 
-		Backgrounds();
+		levelManager.LevelScenery = Backgrounds();
 		Interface(canvas, managers.GetComponent<PauseManager>());
 	}
 
-	// Each level's backgrounds, shown while the level runs (see LevelBackgrounds).
-	static void Backgrounds()
+	// Each level's backgrounds, inactive until the level manager shows them as their level starts.
+	static GameObject[] Backgrounds()
 	{
 		GameObject root = Kit.Obj("Backgrounds");
 		var levels = new GameObject[5];
@@ -93,7 +93,7 @@ public static class GameScene
 		{
 			level.SetActive(false);
 		}
-		Kit.Add<LevelBackgrounds>(root, b => b.Backgrounds = levels);
+		return levels;
 	}
 
 	// A hub that counts its frames from its level's start, as the levels do: a rewind to the start then
@@ -312,31 +312,6 @@ public static class GameScene
 	{
 		from.SetActive(false);
 		to.SetActive(true);
-	}
-}
-
-// The host's scene data: shows only the backgrounds of the level being prepared, as each level's own
-// part of the scene would be shown.
-public class LevelBackgrounds : MonoBehaviour
-{
-	public GameObject[] Backgrounds;
-
-	void Awake()
-	{
-		LevelManager.PrepareLevelEvent += OnPrepareLevel;
-	}
-
-	void OnDestroy()
-	{
-		LevelManager.PrepareLevelEvent -= OnPrepareLevel;
-	}
-
-	void OnPrepareLevel(int levelNumber)
-	{
-		for (int i = 0; i < Backgrounds.Length; ++i)
-		{
-			Backgrounds[i].SetActive(i == levelNumber);
-		}
 	}
 }
 

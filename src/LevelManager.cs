@@ -25,6 +25,9 @@ public class LevelManager : MonoBehaviour
 	[Tooltip("Music of each level, played by the AudioManager on this object.")]
 	public BgmParameters[] LevelMusic;
 
+	[Tooltip("Scenery of each level, inactive until its level starts and destroyed when the next one starts.")]
+	public GameObject[] LevelScenery;
+
 	private int levelNumber;
 	private bool levelEnded;
 
@@ -61,6 +64,11 @@ public class LevelManager : MonoBehaviour
 		{
 			Levels[i].enabled = (i == number);
 		}
+		if (number > 0)
+		{
+			Destroy(LevelScenery[number - 1]);
+		}
+		LevelScenery[number].SetActive(true);
 
 		if (PrepareLevelEvent != null)
 		{

@@ -88,6 +88,7 @@ public class LevelFlowTests : GameTest
 	{
 		StartWithProbes(rewind: false);
 		probes[0].CompleteAt = 200;
+		GameObject finishedScenery = ScriptHub.LevelManager.LevelScenery[0];
 		Run("wait 201");
 		Assert.Equal(0, ScriptHub.LevelManager.LevelNumber);
 		Assert.False(probes[1].enabled);
@@ -101,6 +102,9 @@ public class LevelFlowTests : GameTest
 		Assert.True(probes[1].enabled);
 		Assert.False(probes[0].enabled);
 		Assert.True(ReloadedSave().LevelsEntered[1]);
+		// The finished level's scenery goes with it; the new level's shows.
+		Assert.True(finishedScenery == null);
+		Assert.NotNull(GameObject.Find("Level 2 Terrain"));
 		Assert.Equal(0, LevelFrame);
 		Assert.Equal(0, ScriptHub.PlayerShip.GetComponent<ScriptHub>().FrameNumber);
 
