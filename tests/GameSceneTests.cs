@@ -348,10 +348,10 @@ public class GameSceneTests : GameTest
 		Assert.True(drops[2].PowerUp);
 		Assert.Equal(new[] { 2, 10 }, new[] { drops[3].LargeCoin, drops[3].SmallCoin });
 		Assert.Equal("successEffect", Find("Success Effect").GetComponent<Animator>().CurrentStateName);
-		// The medal chest shot open, its medal is drawn to the ship.
 		// The mission over, a bomb no longer fails it.
 		Run("press Bomb", "wait 1");
 		Assert.Equal("Hidden", Find("Failed Effect").GetComponent<Animator>().CurrentStateName);
+		// The medal chest shot open, its medal is drawn to the ship.
 		Run("hold Horizontal=-1 30", "hold Shoot 150", "wait 200");
 		Assert.Equal("01000", State("medals"));
 		Assert.Empty(Errors);
