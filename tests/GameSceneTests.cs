@@ -677,7 +677,6 @@ public class GameSceneTests : GameTest
 	[Fact]
 	public void LevelMusicLoopsBetweenItsPoints()
 	{
-		Options(rewind: true, difficulty: 1);
 		Start(3);
 		var music = Find("LevelManager").GetComponent<AudioSource>();
 		Run("wait 130", "press LeftShift G", "wait 5800");
