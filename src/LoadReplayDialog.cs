@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine.UI;
 
 public class LoadReplayDialog : MonoBehaviour {
@@ -75,10 +76,16 @@ public class LoadReplayDialog : MonoBehaviour {
 		string filePath = StaticGameSettings.ReplayFolder () + currentAvailableReplays[0] + ".rep";
 
 		try {
-			// Opening and closing the file checks that it can be read before the menu is hidden,
-			// so a failure leaves the dialog open showing the error.
+			// Reading the file as the game does checks that it holds a replay before the menu is
+			// hidden, so a failure leaves the dialog open showing the error.
 			System.IO.FileStream stream = System.IO.File.OpenRead (filePath);
-			stream.Close();
+			BinaryFormatter bf = new BinaryFormatter();
+			bf.Binder = new PlayerController.ReplaySerializationBinder();
+			try {
+				bf.Deserialize(stream);
+			} finally {
+				stream.Close();
+			}
 
 			LoadReplayPanel.SetActive(false);
 			LoadingCanvasController.StartLoadingReplay(filePath);

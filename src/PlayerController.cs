@@ -110,7 +110,7 @@ public class PlayerController : MonoBehaviour {
     public AudioSource RewindAudio;
 
     // Only lets the replay data types through deserialization.
-    private sealed class ReplaySerializationBinder : SerializationBinder {
+    public sealed class ReplaySerializationBinder : SerializationBinder {
         private static readonly HashSet<Type> allowedTypes = new HashSet<Type> {
             typeof(InputRecord),
             typeof(InputFrame),

@@ -95,6 +95,11 @@ public class CreditsReplayTests : GameTest
 		Run("click PlayReplay");
 		Assert.Contains("[Text] ReplayError: Cannot open", Output.ToString());
 		Assert.NotNull(GameObject.Find("LoadReplayPanel"));
+		// A file that opens but holds no replay is refused the same way, and the menu stays.
+		File.WriteAllText(Path.Combine(StaticGameSettings.ReplayFolder(), "boss.rep"), "not a replay");
+		Run("click PlayReplay", "wait 60");
+		Assert.Equal(1, Scene);
+		Assert.NotNull(GameObject.Find("LoadReplayPanel"));
 	}
 
 	[Fact]
