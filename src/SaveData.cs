@@ -211,7 +211,7 @@ public class SaveData {
         // Try to open the file
         string path = StaticGameSettings.DataFolder();
         try {
-            writer = new FileStream(path + "pandaGO.data", FileMode.Create);
+            writer = new FileStream(path + "pandaGO.data", FileMode.OpenOrCreate);
         } catch (Exception except) {
             Debug.LogError("Exception when writing save data: " + except.ToString());
             return;
@@ -220,9 +220,11 @@ public class SaveData {
         // Serialize this instance and store in file
         BinaryFormatter formatter = new BinaryFormatter();
         try {
-            // The file was already truncated by FileMode.Create, so a failed serialize leaves it
-            // empty or partial.
-            formatter.Serialize(writer, instance);
+            // Serialized in memory first, so a failed serialize leaves the file as it was.
+            MemoryStream buffer = new MemoryStream();
+            formatter.Serialize(buffer, instance);
+            writer.SetLength(0);
+            buffer.WriteTo(writer);
         } catch (System.Runtime.Serialization.SerializationException failedSerialize) {
             Debug.LogError("Failed to serialize save data: " + failedSerialize.ToString());
         } catch (Exception except) {

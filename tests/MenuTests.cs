@@ -216,6 +216,11 @@ public class MenuTests : GameTest
 		Assert.Equal((5, true, true), (data.HighScores[9].score, data.LevelsEntered[4], data.DojoCoursesCleared[3]));
 		OpenOptions();
 		Assert.True(Find<Toggle>("HardcoreToggle").isOn);
+		// A save file that cannot be read is left as it was when the options are saved.
+		System.IO.File.WriteAllText(SaveFile, "not a save");
+		ReloadedSave();
+		Run("click OptionsBack");
+		Assert.Equal("not a save", System.IO.File.ReadAllText(SaveFile));
 	}
 
 	[Fact]
