@@ -54,9 +54,8 @@ public class PlayerDataManager : RewindableMonoBehavior<GameStateHistoryEntry>
         entry.lives = lives;
         entry.bombs = bombs;
         entry.score = score;
-        // Stores the array reference, not a copy, so later medal changes show up in every saved
-        // entry.
-        entry.medals = medals;
+        // Stores a copy, so a later medal change leaves the saved entries as they were.
+        entry.medals = medals == null ? null : (bool[])medals.Clone();
         entry.powerLevel = powerLevel;
         entry.feverValue = feverValue;
     }

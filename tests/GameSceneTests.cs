@@ -481,8 +481,10 @@ public class GameSceneTests : GameTest
 		Assert.True(score > 0);
 		var enemies = Spawned("Level 1 Wave 1 Enemy").Select(e => (e, e.transform.position, e.GetComponent<CommonEnemyBehavior>().CurrentHP)).ToList();
 		Vector3 ship = Ship.position;
+		Drop(ItemType.Medal);
 		Run("hold Shoot Horizontal=1 119");
 		Assert.True(Number("score") > score);
+		Assert.Equal("10000", State("medals"));
 		int penalty = Number("score") / 10;
 		Assert.Contains(Spawned("Level 1 Wave 1 Enemy"), e => enemies.All(x => x.Item1 != e));
 
@@ -491,6 +493,7 @@ public class GameSceneTests : GameTest
 		Assert.Equal("True", State("rewinding"));
 		Assert.Equal(600, Number("levelFrame"));
 		Assert.Equal(score - penalty, Number("score"));
+		Assert.Equal("00000", State("medals"));
 		Assert.Equal(enemies.Select(e => e.Item1), Spawned("Level 1 Wave 1 Enemy").OrderBy(e => enemies.FindIndex(x => x.Item1 == e)));
 		foreach (var (enemy, position, hp) in enemies)
 		{
