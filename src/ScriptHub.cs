@@ -63,6 +63,10 @@ public class ScriptHub : RewindableMonoBehavior<ScriptHubHistoryEntry> {
             DeactivateSelf();
         } else if (!isActive && entry.isActive) {
             ReactivateSelf();
+            // Counted again, as DeactivateSelf uncounted it.
+            if (GetComponent<CommonEnemyBulletBehavior>() != null) {
+                ++EnemyBulletCount;
+            }
         }
     }
 
@@ -380,6 +384,10 @@ public class ScriptHub : RewindableMonoBehavior<ScriptHubHistoryEntry> {
 
             // Delete if frameNumber < 0 and not level event receiver
             if (frameNumber < 0 && gameObject.GetComponent<LevelEventReceiver>() == null) {
+                // An active bullet leaves the count as it goes back to the pool.
+                if (isActive && GetComponent<CommonEnemyBulletBehavior>() != null) {
+                    --EnemyBulletCount;
+                }
                 ObjectPoolManager.ReturnToPool(keyInObjectPool, gameObject);
                 return;
             }

@@ -529,10 +529,14 @@ public class GameSceneTests : GameTest
 		Assert.Equal("True", State("paused"));
 		Run("press Shoot", "wait 5");
 		Assert.Equal(5, Number("levelFrame"));
+		// A shooter's bullets leave the screen and come back with the rewind, god mode on; the count
+		// follows them.
+		Spawn(Level<Level2>(2).Wave4Enemy1, new Vector3(0, 0, 4));
 		// The history holds 300 frames.
-		Run("wait 525", "hold Rewind 400");
+		Run("press LeftShift G", "wait 524", "hold Rewind 400");
 		Assert.Equal("True", State("paused"));
 		Assert.Equal(230, Number("levelFrame"));
+		Assert.Equal(ScriptHub.AllScriptHubs.Count(h => h.gameObject.activeInHierarchy && h.IsActive && h.GetComponent<CommonEnemyBulletBehavior>() != null), ScriptHub.EnemyBulletCount);
 		Assert.Empty(Errors);
 	}
 
