@@ -20,11 +20,11 @@ public class Level2MissionEnemy : MonoBehaviour {
 		physics = GetComponent<CustomPhysics>();
 		hub = GetComponent<ScriptHub>();
 		
-		// Unit direction from the spawn point toward the origin; the angle below is measured from
-		// it in the x-z plane.
+		// Unit direction from the spawn point toward the origin; the angle below is the spawn
+		// point's own in the x-z plane, so the orbit starts on the side where the enemy stops.
 		initialDirection = -transform.position.normalized;
 		
-		angleOfSelf = Mathf.Atan2(initialDirection.z, initialDirection.x);
+		angleOfSelf = Mathf.Atan2(-initialDirection.z, -initialDirection.x);
 	}
 	
 	// Update is called once per frame

@@ -330,8 +330,13 @@ public class GameSceneTests : GameTest
 	{
 		Options(rewind: true, practiceLevel: 2);
 		Start(3);
+		Run("wait 130");
+		// Level 2's mission enemy stops on its way in and circles the centre from there.
+		Transform enemy = Spawn(Level<Level2>(2).MissionEnemy, new Vector3(0, 0, 19)).transform;
 		// Into the circle at the centre before the mission starts; god mode keeps the ship there.
-		Run("wait 130", "press LeftShift G", "hold Vertical 40", "wait 3372");
+		Run("press LeftShift G", "hold Vertical 40", "wait 80");
+		Assert.InRange(enemy.position.z, 8f, 9f);
+		Run("wait 3292");
 		// The circle blinks as the mission object comes, its glow with it.
 		Assert.False(Find("Mission Circle Glow").GetComponent<SpriteRenderer>().enabled);
 		Run("wait 30");
