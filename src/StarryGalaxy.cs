@@ -22,9 +22,10 @@ public class StarryGalaxy : MonoBehaviour {
             // The Cauchy-like tan spread clusters stars around PI/2 with sparse outliers, forming
             // a band.
             float theta = Mathf.Tan(Mathf.PI * (Random.Range(0f, 1f) - 0.5f)) * 0.1f + Mathf.PI / 2;
-            // v stays near 0.5, so phi stays near PI/2 and the stars hug the equator.
+            // v stays near 0.5, so phi stays near PI/2 and the stars hug the equator; the rare v
+            // outside 0..1 is clamped to a pole, as Acos takes only -1..1.
             float v = Mathf.Tan(Mathf.PI * (Random.Range(0f, 1f) - 0.5f)) * 0.007f + 0.5f;
-            float phi = Mathf.Acos(2 * v - 1);
+            float phi = Mathf.Acos(Mathf.Clamp(2 * v - 1, -1f, 1f));
 
             vertices[i] = new Vector3(r * Mathf.Cos(theta) * Mathf.Sin(phi), r * Mathf.Cos(phi), r * Mathf.Sin(theta) * Mathf.Sin(phi));
             indecies[i] = i;

@@ -675,6 +675,11 @@ public class GameSceneTests : GameTest
 			Assert.True(level == 3 ? Find("Snow(Clone)") != null : pose != Pose(background));
 		}
 		Assert.True(Find("Planet").GetComponent<GlowControl>().currIntensity > 0);
+		// A galaxy of a thousand stars draws a few from the far tail of its spread; none is lost.
+		var galaxy = Kit.Obj("Galaxy").AddComponent<MeshFilter>();
+		Kit.Add<StarryGalaxy>(galaxy.gameObject, g => { g.numStars = 1000; g.starColors = new[] { Color.white }; });
+		Run("wait 1");
+		Assert.DoesNotContain(galaxy.mesh.vertices, v => float.IsNaN(v.y));
 		// The level 4 terrain carries its gold source under the ship, which then drops coins.
 		Options(rewind: true, practiceLevel: 4);
 		Start(3);
