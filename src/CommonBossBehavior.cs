@@ -416,7 +416,7 @@ public class CommonBossBehavior : RewindableMonoBehavior<BossHistoryEntry> {
     }
 
     private void OnTriggerExit(Collider other) {
-        if (other.gameObject.layer == this.layer_playerBomb && this.bossState == State.ATTACKING) {
+        if (other.gameObject.layer == this.layer_playerBomb) {
             this.OnBombExit();
         }
     }
