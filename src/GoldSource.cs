@@ -40,10 +40,13 @@ public class GoldSource : MonoBehaviour
 		var em = particles.emission;
 		// While the ship is within 5 units a coin drops every third frame, and the particles get
 		// denser and faster to show it.
-		if (Vector3.Distance(playerShip.transform.position, pos) < proximity && hub.FrameNumber % 3 == 0)
+		if (Vector3.Distance(playerShip.transform.position, pos) < proximity)
 		{
-			GameObject coin = hub.DropItem(ItemType.SmallCoin);
-			coin.transform.position = pos;
+			if (hub.FrameNumber % 3 == 0)
+			{
+				GameObject coin = hub.DropItem(ItemType.SmallCoin);
+				coin.transform.position = pos;
+			}
 			em.rate = 50f;
 			particles.startSpeed = 10f;
 		}
