@@ -63,7 +63,7 @@ public class MissionPanelController : MonoBehaviour {
 		// current phase.
 		int framesSince = hub.FrameNumber - activatedFrame;
 		if (framesSince < titleFadeInTime) {//fade in background and title
-			float alpha = framesSince/(float)titleFadeInTime;
+			float alpha = (framesSince + 1)/(float)titleFadeInTime;
 			SetAlpha(Panel, alpha*panelMaxAlpha);
 			SetAlpha(MissionTitle, alpha);
 		} else {
@@ -73,14 +73,15 @@ public class MissionPanelController : MonoBehaviour {
 			} else {
 				framesSince -= waitBeforeExpansion;
 				if (framesSince < expandTime) { //expand the panel
-					float t = framesSince/(float)expandTime;
-					// Linear blend, e.g. at frame 5 of 10 the height is 70*0.5 + 300*0.5 = 185.
+					float t = (framesSince + 1)/(float)expandTime;
+					// Linear blend, e.g. at frame 5 of 10 the height is 70*0.5 + 300*0.5 = 185; the
+					// last frame reaches 300.
 					float height = panelStartHeight*(1-t) + panelEndHeight*t;
 					SetHeight(Panel, height);
 				} else {
 					framesSince -= expandTime;
 					if (framesSince < textFadeInTime) { //fade in text
-						float alpha = framesSince/(float)textFadeInTime;
+						float alpha = (framesSince + 1)/(float)textFadeInTime;
 						SetAlpha(MissionText, alpha);
 						SetAlpha(MissionFailCondition, alpha);
 					} else {

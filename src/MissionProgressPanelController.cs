@@ -82,7 +82,7 @@ public class MissionProgressPanelController : MonoBehaviour {
 	void Update () {
 		if (activated) {
 			int framesSince = hub.FrameNumber - activatedFrame;
-			if (framesSince < fadeInTime) {//fade in all elements
+			if (framesSince <= fadeInTime) {//fade in all elements
 				float a = framesSince/(float)fadeInTime;
 				SetAlpha(ProgressPanel, a*panelMaxAlpha);
 				SetAlpha(MissionText, a);
