@@ -55,15 +55,15 @@ public class SatelliteController : MonoBehaviour
         Vector3 targetPos;
         if (IsSlow)
         {
-            // Moves a fixed 0.05 units per call toward the target, which can overshoot and jitter
-            // around it once within that distance.
+            // Moves 0.05 units per call toward the target, or less so as to stop on it.
             targetPos = SlowPosition - this.transform.localPosition;
         }
         else
         {
             targetPos = NormalPosition - this.transform.localPosition;
         }
+        float distance = targetPos.magnitude;
         targetPos.Normalize();
-        this.transform.localPosition = this.transform.localPosition + 0.05f * targetPos;
+        this.transform.localPosition = this.transform.localPosition + Mathf.Min(0.05f, distance) * targetPos;
     }
 }
