@@ -18,7 +18,7 @@ public class AttractModeScript : MonoBehaviour {
 			// negative threshold never triggers on time.
 			if (waitFrame == FrameBeforeTitileScreen ||
 				Input.anyKeyDown) {
-				SceneManager.LoadSceneAsync(1);
+				SceneManager.LoadSceneAsync(StaticGameSettings.SceneNumber_MainMenu);
 			}
 
 			waitFrame++;

@@ -30,12 +30,12 @@ public class ConfirmButtonBehavior : MonoBehaviour {
 				// Entering credits this way shows neither ending text and does not offer
 				// leaderboard entry.
 				StaticGameSettings.ClearState = StaticGameSettings.ClearStateEnum.DidNotClear;
-				SceneManager.LoadScene(2);
+				SceneManager.LoadScene(StaticGameSettings.SceneNumber_Credits);
 				break;
 			case ActionToConfirm.ToMainMenu:
 				// The flag tells the title scene to skip its title screen on return.
 				StaticGameSettings.SkipTitleScreen = true;
-				SceneManager.LoadScene(1);
+				SceneManager.LoadScene(StaticGameSettings.SceneNumber_MainMenu);
 				break;
 			case ActionToConfirm.Quit:
 				Application.Quit();

@@ -61,7 +61,7 @@ public class Credits : MonoBehaviour {
 				return;
 			}
 
-			SceneManager.LoadScene(4);
+			SceneManager.LoadScene(StaticGameSettings.SceneNumber_SaveReplay);
 		}
 	}
 }

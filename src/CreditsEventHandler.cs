@@ -15,6 +15,6 @@ public class CreditsEventHandler : MonoBehaviour {
 	public void OnClickCredit() {
 		// Shares the DidNotClear credits path used by the confirm menu.
 		StaticGameSettings.ClearState = StaticGameSettings.ClearStateEnum.DidNotClear;
-		SceneManager.LoadScene(2);
+		SceneManager.LoadScene(StaticGameSettings.SceneNumber_Credits);
 	}
 }

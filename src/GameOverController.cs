@@ -42,7 +42,7 @@ public class GameOverController : MonoBehaviour {
 			}
 		}
 		else if (frameNumber >= FadeInTime + TimeBeforeGoingToMainMenu) {
-			SceneManager.LoadScene(1);
+			SceneManager.LoadScene(StaticGameSettings.SceneNumber_MainMenu);
 		}
 
 		frameNumber++;

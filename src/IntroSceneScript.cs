@@ -61,7 +61,7 @@ public class IntroSceneScript : MonoBehaviour {
 	void GoToTitle() {
 		// Cancels the pending Invoke chain so it cannot fire during the scene load.
 		CancelInvoke();
-		SceneManager.LoadScene(1);
+		SceneManager.LoadScene(StaticGameSettings.SceneNumber_MainMenu);
 	}
 
 	void Update() {

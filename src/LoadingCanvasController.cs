@@ -37,11 +37,11 @@ public class LoadingCanvasController : MonoBehaviour {
 	void Update () {
 		LoadingIndicator.localRotation *= Quaternion.Euler (0f, 0f, 10f);
 
-		// Scenes 1, 3 and 5 are the only ones this canvas stays alive in; in any other scene it is
-		// destroyed.
-		if ((SceneManager.GetActiveScene().buildIndex != 1) &&
-		    (SceneManager.GetActiveScene().buildIndex != 3) &&
-		    (SceneManager.GetActiveScene().buildIndex != 5)){
+		// The main menu, game and dojo scenes are the only ones this canvas stays alive in; in any
+		// other scene it is destroyed.
+		if ((SceneManager.GetActiveScene().buildIndex != StaticGameSettings.SceneNumber_MainMenu) &&
+		    (SceneManager.GetActiveScene().buildIndex != StaticGameSettings.SceneNumber_Game) &&
+		    (SceneManager.GetActiveScene().buildIndex != StaticGameSettings.SceneNumber_Dojo)){
 			Destroy(this.gameObject);
 		}
 	}
@@ -49,7 +49,7 @@ public class LoadingCanvasController : MonoBehaviour {
 	public void StartLoading(){
 		StaticGameSettings.IsReplaying = false;
 		StaticGameSettings.AttractMode = false;
-		targetScene = 3;
+		targetScene = StaticGameSettings.SceneNumber_Game;
 		LoadGame ();
 	}
 
@@ -57,7 +57,7 @@ public class LoadingCanvasController : MonoBehaviour {
 		StaticGameSettings.AttractMode = true;
 		SaveData.Instance.RewindEnabled = false;
 		SaveData.Instance.PracticeMode = false;
-		targetScene = 3;
+		targetScene = StaticGameSettings.SceneNumber_Game;
 		LoadGame ();
 	}
 	
@@ -67,14 +67,14 @@ public class LoadingCanvasController : MonoBehaviour {
 		SaveData.Instance.RewindEnabled = false;
 		SaveData.Instance.PracticeMode = false;
 		StaticGameSettings.ReplayToLoad = filename;
-		targetScene = 3;
+		targetScene = StaticGameSettings.SceneNumber_Game;
 		LoadGame ();
 	}
 
 	public void StartLoadingDojo(){
 		StaticGameSettings.IsReplaying = false;
 		StaticGameSettings.AttractMode = false;
-		targetScene = 5;
+		targetScene = StaticGameSettings.SceneNumber_Dojo;
 		LoadGame ();
 	}
 

@@ -161,12 +161,12 @@ public class PlayerController : MonoBehaviour {
     void Awake() {
         recordMode = RecordModeEnum.Record;
 
-        // Scene 3 is checked in order, so later settings override earlier ones. Practice mode
-        // beats replay, and replay beats a rewind-enabled Noop.
+        // In the game scene the checks run in order, so later settings override earlier ones.
+        // Practice mode beats replay, and replay beats a rewind-enabled Noop.
         switch (SceneManager.GetActiveScene().buildIndex) {
         default:
             break;
-        case 3:
+        case StaticGameSettings.SceneNumber_Game:
             if (SaveData.Instance.RewindEnabled) {
                 recordMode = RecordModeEnum.Noop;
             }
@@ -177,7 +177,7 @@ public class PlayerController : MonoBehaviour {
                 recordMode = RecordModeEnum.Noop;
             }
             break;
-        case 5:
+        case StaticGameSettings.SceneNumber_Dojo:
             recordMode = RecordModeEnum.Noop;
             break;
         }

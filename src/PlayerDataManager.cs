@@ -118,9 +118,9 @@ public class PlayerDataManager : RewindableMonoBehavior<GameStateHistoryEntry>
 
         if (SaveData.Instance.PracticeMode)
         {
-            // Practice level only overrides the starting power in the scene at build index 3; it
+            // Practice level only overrides the starting power in the game scene; it
             // is 1-based, so level 1 gives power 0.
-            if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 3)
+            if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == StaticGameSettings.SceneNumber_Game)
             {
                 PowerLevelAtStart = SaveData.Instance.PracticeLevel - 1;
             }
