@@ -14,7 +14,7 @@ public class GameOptionsHandler : MonoBehaviour {
 	void Start() {
 		RewindToggle.isOn = SaveData.Instance.RewindEnabled;
 		// Hardcore is difficulty 1; any other stored value shows as off.
-		HardcoreToggle.isOn = SaveData.Instance.Difficulty == 1;
+		HardcoreToggle.isOn = SaveData.Instance.Difficulty == SaveData.DifficultyLevel.Hardcore;
 		PracticeToggle.isOn = SaveData.Instance.PracticeMode;
 		UpdatePracticeToggle();
 
@@ -31,7 +31,7 @@ public class GameOptionsHandler : MonoBehaviour {
 	}
 
 	public void ToggleHardcore(bool enabled) {
-		SaveData.Instance.Difficulty = enabled ? 1 : 0;
+		SaveData.Instance.Difficulty = enabled ? SaveData.DifficultyLevel.Hardcore : SaveData.DifficultyLevel.Casual;
 	}
 
 	public void TogglePractice(bool enabled) {

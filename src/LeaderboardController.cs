@@ -48,7 +48,7 @@ public class LeaderboardController : MonoBehaviour {
 	void UpdateHighScores(string name, bool newEntry) {
 		// An empty name is replaced with a default.
 		if (name == string.Empty) {
-			name = "Panda";
+			name = SaveData.DefaultName;
 		}
 
 		if (newEntry) {

@@ -28,7 +28,7 @@ public class Level1Wave5Enemy1 : MonoBehaviour
             {
                 // On difficulty 0 only the frame 100 shot is fired; higher difficulties also fire
                 // the second aimed shot at frame 220.
-                if (hub.FrameNumber == 220 && SaveData.Instance.Difficulty == 0)
+                if (hub.FrameNumber == 220 && SaveData.Instance.Difficulty == SaveData.DifficultyLevel.Casual)
                 {
                     break;
                 }

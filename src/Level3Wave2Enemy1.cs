@@ -24,7 +24,7 @@ public class Level3Wave2Enemy1 : MonoBehaviour {
 		case 60:
 		case 140:
 		case 220:
-			if (hub.FrameNumber == 220 && SaveData.Instance.Difficulty < 1) break;
+			if (hub.FrameNumber == 220 && SaveData.Instance.Difficulty < SaveData.DifficultyLevel.Hardcore) break;
 			// Difficulty 0 gives 10 bullets in a ring, 2 gives 40.
 			int numberOfBullets = SaveData.Instance.Difficulty * 15 + 10;
 			

@@ -41,7 +41,7 @@ public class Level3Wave2Enemy2 : MonoBehaviour {
 			if (hub.FrameNumber == 50) {
 				angle = hub.AngleOfVectorToPlayer();
 			}
-			else if (SaveData.Instance.Difficulty < 1) {
+			else if (SaveData.Instance.Difficulty < SaveData.DifficultyLevel.Hardcore) {
 				break;
 			}
 			

@@ -44,7 +44,7 @@ public class Level3Wave3Enemy2 : MonoBehaviour {
 			Vector3 dir = new Vector3 (Mathf.Cos (theta), 0, Mathf.Sin (theta));
 			GameObject ball = hub.Spawn (Bullet);
 			ball.GetComponent<CustomPhysics> ().Velocity = dir * 0.1f;
-			if (SaveData.Instance.Difficulty > 0) {
+			if (SaveData.Instance.Difficulty > SaveData.DifficultyLevel.Casual) {
 				ball = hub.Spawn (Bullet);
 				ball.GetComponent<CustomPhysics> ().Velocity = dir * 0.15f;
 				ball = hub.Spawn (Bullet);

@@ -24,7 +24,7 @@ public class Level4Terrain : MonoBehaviour {
 			Vector3 rot = transform.rotation.eulerAngles;
 			float speed = 0.04f;
 			// Moves at 0.04 per frame along the plane tilted by the x rotation.
-			GetComponent<CustomPhysics>().Velocity.Set(0, speed * Mathf.Sin(Mathf.PI / 180f * rot.x), -speed * Mathf.Cos(Mathf.PI / 180f * rot.x));
+			GetComponent<CustomPhysics>().Velocity.Set(0, speed * Mathf.Sin(Mathf.Deg2Rad * rot.x), -speed * Mathf.Cos(Mathf.Deg2Rad * rot.x));
 		}
 		lavaMaterial.mainTextureOffset = new Vector2(Mathf.Sin(hub.FrameNumber * 0.01f) * maxOffset, Mathf.Sin(hub.FrameNumber * 0.01f) * maxOffset * 0.5f);
 		

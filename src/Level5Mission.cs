@@ -101,7 +101,7 @@ public class Level5Mission : MissionScript
 
 	public override string GetProgressText()
 	{
-		return string.Format(progressTextFormat, circles, 3);
+		return string.Format(progressTextFormat, circles, targetCircles);
 	}
 
 	public override float GetProgressValue()
@@ -117,7 +117,7 @@ public class Level5Mission : MissionScript
 			}
 		}
 		// Example: circles 1 and three triggers at 2 give (1 + 3/8)/3, about 0.46.
-		return (circles + partialCircle / 8.0f) / 3.0f;
+		return (circles + partialCircle / 8.0f) / targetCircles;
 	}
 
 	public override bool HasSucceeded()

@@ -36,13 +36,13 @@ public class LoadReplayDialog : MonoBehaviour {
 		ErrorText.text = string.Empty;
 
 		string replayFolder = StaticGameSettings.ReplayFolder ();
-		string[] filePaths = System.IO.Directory.GetFiles (replayFolder, "*" + ".rep");
+		string[] filePaths = System.IO.Directory.GetFiles (replayFolder, "*" + StaticGameSettings.ReplayFileExtension);
 		foreach (string filePath in filePaths){
 			// Strips the folder prefix, so this assumes ReplayFolder ends with a separator;
 			// otherwise names would begin with one.
 			string s = filePath.Substring (replayFolder.Length);
 			// Drops the ".rep" extension, e.g. "run1.rep" becomes "run1".
-			s = s.Remove(s.Length - ".rep".Length);
+			s = s.Remove(s.Length - StaticGameSettings.ReplayFileExtension.Length);
 			availableReplays.Add (s);
 		}
 
@@ -73,7 +73,7 @@ public class LoadReplayDialog : MonoBehaviour {
 			return;
 		}
 
-		string filePath = StaticGameSettings.ReplayFolder () + currentAvailableReplays[0] + ".rep";
+		string filePath = StaticGameSettings.ReplayFolder () + currentAvailableReplays[0] + StaticGameSettings.ReplayFileExtension;
 
 		try {
 			// Reading the file as the game does checks that it holds a replay before the menu is

@@ -94,7 +94,7 @@ public class SaveData {
     public void Reset() {
         // Graphics / Gameplay
         RewindEnabled = true;
-        Difficulty = 0;
+        Difficulty = DifficultyLevel.Casual;
         PracticeMode = false;
         practiceLevel = 1;
 
@@ -126,7 +126,7 @@ public class SaveData {
         entry.name = "DorteDex";
         entry.score = 1000000;
         entry.rewind = false;
-        entry.difficulty = 1;
+        entry.difficulty = DifficultyLevel.Hardcore;
         HighScores[0] = entry;
         for (int i = 1; i < 10; ++i) {
             entry = new HighScoreEntry();
@@ -171,8 +171,7 @@ public class SaveData {
         Stream reader = null;
 
         // Try to read the file
-        string dataFolder = StaticGameSettings.DataFolder();
-        string path = dataFolder + "pandaGO.data";
+        string path = StaticGameSettings.DataFolder() + StaticGameSettings.SaveDataFilename;
         try {
             reader = new FileStream(path, FileMode.Open);
         } catch (Exception except) {
@@ -209,9 +208,9 @@ public class SaveData {
         Stream writer = null;
 
         // Try to open the file
-        string path = StaticGameSettings.DataFolder();
+        string path = StaticGameSettings.DataFolder() + StaticGameSettings.SaveDataFilename;
         try {
-            writer = new FileStream(path + "pandaGO.data", FileMode.OpenOrCreate);
+            writer = new FileStream(path, FileMode.OpenOrCreate);
         } catch (Exception except) {
             Debug.LogError("Exception when writing save data: " + except.ToString());
             return;
