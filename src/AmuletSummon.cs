@@ -23,7 +23,7 @@ public class AmuletSummon : MonoBehaviour {
             default: return;
         }
 
-        GameObject explosion = (GameObject)Instantiate(amuletPrefab);
+        GameObject explosion = Instantiate(amuletPrefab);
         // Parented first so the zero local position below places the amulet exactly on this
         // object.
         explosion.transform.parent = this.gameObject.transform;

@@ -45,8 +45,6 @@ public class AutoPosition : MonoBehaviour {
 			x = rendersceneTransformPosition.x - rendersceneWidth / 2 + DistanceFromGameArea;
 		}
 
-		Vector3 pos = new Vector3(x, y, 0.0f);
-
-		transform.GetComponent<RectTransform>().localPosition = pos;
+		transform.GetComponent<RectTransform>().localPosition = new Vector3(x, y, 0.0f);
 	}
 }

@@ -48,7 +48,7 @@ public class Dojo2Dan : MonoBehaviour {
             } else if (f % 10 == 0 && f >= 360 && f <= 360 + 10 * l) {
                 // In cycle 0 a single bullet goes at 1.5 PI, straight down; later cycles spread
                 // bullets from PI in steps of PI/l, for example 1.0, 1.5, 2.0 PI when l = 2.
-                float angle = Mathf.PI * (1 + ((l == 0) ? 0.5f : (((float)1 / (float)l) * ((f / 10) - 36))));
+                float angle = Mathf.PI * (1 + ((l == 0) ? 0.5f : ((1f / l) * ((f / 10) - 36))));
                 Vector3 velocity = new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle));
 
 

@@ -27,7 +27,7 @@ public class Dojo5Dan : MonoBehaviour {
             int d = (hub.FrameNumber - 120) / 900;
 
             if (f > 60 && f % 4 == 0) {
-                int ps = (int)d + 6;
+                int ps = d + 6;
                 // The factor is 1/840, so the spiral turns 2*PI*(f-60)/840, about 1.7 turns over
                 // the rest of the cycle.
                 float a = 2 * Mathf.PI * (f - 60) * 0.0011904762f;
@@ -44,7 +44,7 @@ public class Dojo5Dan : MonoBehaviour {
 
             if (f % 45 == 0) {
                 // The aimed ring has 8 bullets in the first cycle and 2 more in each later cycle.
-                int cnt = (int)d * 2 + 8;
+                int cnt = d * 2 + 8;
                 float s = hub.AngleOfVectorToPlayer();
                 for (int i = 0; i < cnt; ++i) {
                     float spd = s + (2 * Mathf.PI) * i / cnt;

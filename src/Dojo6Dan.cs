@@ -48,8 +48,7 @@ public class Dojo6Dan : MonoBehaviour {
         // From f = 900 the spreaders fire every 4 frames instead of every 6.
         if(f >= 900)
         {
-            --interval;
-            --interval;
+            interval -= 2;
         }
         if(f % interval == 0)
         {

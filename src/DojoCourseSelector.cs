@@ -72,11 +72,9 @@ public class DojoCourseSelector : MonoBehaviour {
 			currentCourse = 0;
 		}
 
-		string title = XMLReader.GetXMLStringInCurrentLanguage(Courses[currentCourse].TitleKey);
-		TitleText.text = title;
+		TitleText.text = XMLReader.GetXMLStringInCurrentLanguage(Courses[currentCourse].TitleKey);
 
-		string description = XMLReader.GetXMLStringInCurrentLanguage(Courses[currentCourse].DescriptionKey);
-		DescriptionText.text = description;
+		DescriptionText.text = XMLReader.GetXMLStringInCurrentLanguage(Courses[currentCourse].DescriptionKey);
 
 		// Every indicator is reset before one is chosen, so exactly one of cleared, not cleared or
 		// locked ends up shown.

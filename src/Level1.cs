@@ -107,17 +107,17 @@ public class Level1 : LevelScript
 		time += 340;
 		Debug.Log("Mission of level 1 starts at frame " + time);
 		AddLambda(atTime: time,
-			action: (LevelScript.Lambda)(() =>
+			action: () =>
 				{
 					hub.Spawn(MissionObject, Vector3.zero); // spawn flag
-				}));
+				});
 			
-		LevelScript.Lambda SpawnMissionEnemy = (LevelScript.Lambda)(() =>
+		LevelScript.Lambda SpawnMissionEnemy = () =>
 		{
 			// x falls in [-8, 8) along the far edge at z = 20.
 			float x = (hub.NextLocalRandomFloat - 0.5f) * 16f;
 			hub.Spawn(MissionEnemy, new Vector3(x, 0f, 20f));
-		});
+		};
 		time += 340;
 		// The gap between mission enemies shrinks from 60 frames to 10, the last 35 coming every
 		// 10 frames.
@@ -169,13 +169,13 @@ public class Level1 : LevelScript
 		time += 535;
 		Debug.Log("Boss battle of level 1 starts at frame " + time);
 		AddLambda(atTime: time,
-			action: (LevelScript.Lambda)(() =>
+			action: () =>
 				{
 					hub.Spawn(Boss, new Vector3(0, 0, 20));
 					// Subscribed only when the boss spawns, so an earlier defeat event from
 					// elsewhere is not counted.
 					CommonBossBehavior.BossDefeatedEvent += OnBossDefeated;
-				}));
+				});
 	}
 
 	private void OnBossDefeated(int score)
@@ -184,10 +184,10 @@ public class Level1 : LevelScript
 		// time.
 		CommonBossBehavior.BossDefeatedEvent -= OnBossDefeated;
 		AddLambda(atTime: hub.FrameNumber + ScriptHub.LevelManager.WaitTimeAfterDefeatingBoss,
-			action: (LevelScript.Lambda)(() =>
+			action: () =>
 			{
 				RaiseLevelCompleteEvent();
-			}));
+			});
 	}
 	void OnDestroy()
 	{

@@ -31,8 +31,7 @@ public class Level1Wave5Enemy2 : MonoBehaviour
             case 420:
                 {
                     // A random start angle per ring keeps successive rings from lining up.
-                    float offset = hub.NextLocalRandomFloat * 2f * Mathf.PI;
-                    float angle = offset;
+                    float angle = hub.NextLocalRandomFloat * 2f * Mathf.PI;
                     // Despite the name, this is the full ring count: 8, 12 or 16 bullets evenly
                     // spaced around the circle.
                     int halfBulletCount = SaveData.Instance.Difficulty * 4 + 8;

@@ -25,14 +25,12 @@ public class Level2Wave3Enemy : MonoBehaviour {
 			float angleOfPlayer = hub.AngleOfVectorToPlayer();
 			float currentAngle = angleOfPlayer - angleInBetween * 0.5f;
 			
-			angleOfPlayer = currentAngle;
-			
 			for (int i = 0; i < numberOfBullets; i++) {
 				GameObject bullet = hub.Spawn(Bullet);
-				Vector3 velocity = new Vector3(Mathf.Cos(angleOfPlayer), 0, Mathf.Sin(angleOfPlayer));
+				Vector3 velocity = new Vector3(Mathf.Cos(currentAngle), 0, Mathf.Sin(currentAngle));
 				bullet.GetComponent<CustomPhysics>().Velocity = velocity * 0.1f;
 				
-				angleOfPlayer += Mathf.PI / 25.0f;
+				currentAngle += Mathf.PI / 25.0f;
 			}
 		}
 	}

@@ -12,14 +12,12 @@ public class Level2Wave4Enemy2 : MonoBehaviour {
 		hub = GetComponent<ScriptHub>();
 	}
 	
-	float angleToPlayer;
 	float angle;
 	// Update is called once per frame
 	void Update () {
 		if (hub.FrameNumber == 150) {
-			angleToPlayer = hub.AngleOfVectorToPlayer();
 			// Adding π points the first shot directly away from the player.
-			angle = angleToPlayer + Mathf.PI;
+			angle = hub.AngleOfVectorToPlayer() + Mathf.PI;
 		}
 		
 		int timeInBetween = SaveData.Instance.Difficulty * -1 + 3;

@@ -12,8 +12,7 @@ public class Level3BossPhase1Bullet : MonoBehaviour {
 	void Start () {
 		hub = GetComponent<ScriptHub>();
 		// The bounds are captured once at start, so later changes to the boundary are not seen.
-		Collider cBounds = ScriptHub.PlayerBoundary.GetComponent<Collider>();
-		bounds = cBounds.bounds;
+		bounds = ScriptHub.PlayerBoundary.GetComponent<Collider>().bounds;
 	}
 	
 	// Update is called once per frame

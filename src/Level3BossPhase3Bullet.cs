@@ -13,8 +13,7 @@ public class Level3BossPhase3Bullet : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		hub = GetComponent<ScriptHub>();
-		Collider cBounds = ScriptHub.PlayerBoundary.GetComponent<Collider>();
-		bounds = cBounds.bounds;
+		bounds = ScriptHub.PlayerBoundary.GetComponent<Collider>().bounds;
 	}
 	
 	// Update is called once per frame

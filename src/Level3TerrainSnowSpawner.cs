@@ -10,7 +10,7 @@ public class Level3TerrainSnowSpawner : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		snowObject = Instantiate(SnowPrefab) as GameObject;
+		snowObject = Instantiate(SnowPrefab);
 	}
 	
 	void OnDestroy() {

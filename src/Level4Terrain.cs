@@ -34,7 +34,7 @@ public class Level4Terrain : MonoBehaviour {
 		
 		// Frame 0 is skipped, then one eruption spawns every 60 frames.
 		if (hub.FrameNumber != 0 && hub.FrameNumber % 60 == 0) {
-			GameObject g = GameObject.Instantiate(lavaEruptionPrefab) as GameObject;
+			GameObject g = GameObject.Instantiate(lavaEruptionPrefab);
 			g.transform.SetParent(transform.GetChild(0).transform);
 			Vector3 p = new Vector3(0, 0, 0);
 			//check is the sprite is inside the boundary

@@ -43,11 +43,11 @@ public class Level5MissionEnemy : MonoBehaviour
 
 			if (hub.FrameNumber % shootFrequency == 0)
 			{
-				int num = ++bulletCount;
+				++bulletCount;
 				GameObject spawned = hub.Spawn(Bullet);
 				// The step grows with each shot, so the spiral turns faster over time; at
 				// difficulty 2 the increment is zero and every shot goes the same way.
-				angle += num * angleIncrement;
+				angle += bulletCount * angleIncrement;
 				Vector3 velocity = new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle));
 				spawned.GetComponent<CustomPhysics>().Velocity = velocity * 0.05f;
 			}

@@ -66,8 +66,7 @@ public class ObjectPoolManager : MonoBehaviour {
         string message = "Click here to view report from Object Pool Manager.\n\n";
 
         foreach (ObjectPoolConfig config in PrefabsToPool) {
-            int maxCount = maxAllocatedCount[config.Prefab];
-            message += config.Prefab.name + ": max " + maxCount + "/" + initialPoolSize[config.Prefab] + " objects allocated\n";
+            message += config.Prefab.name + ": max " + maxAllocatedCount[config.Prefab] + "/" + initialPoolSize[config.Prefab] + " objects allocated\n";
         }
 
         Debug.Log(message);

@@ -201,9 +201,7 @@ public class PlayerController : MonoBehaviour {
     }
 
     void Start() {
-        GameObject boundaryGO = ScriptHub.PlayerBoundary;
-
-        var boundary = boundaryGO.GetComponent<Collider>();
+        var boundary = ScriptHub.PlayerBoundary.GetComponent<Collider>();
         xMax = boundary.bounds.max.x;
         xMin = boundary.bounds.min.x;
         zMax = boundary.bounds.max.z;
@@ -252,10 +250,9 @@ public class PlayerController : MonoBehaviour {
         // Axes evaluate to 1, 0, or -1.
         // Also sends out PlayerGetItem events.
         foreach (CommonItemBehavior item in collectedItemsOnThisFrame) {
-            ItemType type = item.type;
             // There is no null check. At least one PlayerGetItemEvent subscriber must exist once
             // any item has been collected.
-            PlayerGetItemEvent(type);
+            PlayerGetItemEvent(item.type);
         }
         collectedItemsOnThisFrame.Clear();
 
@@ -313,8 +310,7 @@ public class PlayerController : MonoBehaviour {
         transform.position += movement;
 
         // The ship is clamped to the XZ bounds of the PlayerBoundary collider captured in Start.
-        Vector3 pos = new Vector3(Mathf.Clamp(transform.position.x, xMin, xMax), transform.position.y, Mathf.Clamp(transform.position.z, zMin, zMax));
-        transform.position = pos;
+        transform.position = new Vector3(Mathf.Clamp(transform.position.x, xMin, xMax), transform.position.y, Mathf.Clamp(transform.position.z, zMin, zMax));
 
         // The tilt is proportional to the scaled movement, so slow mode tilts less.
         ShipTransform.localRotation = Quaternion.Euler(0, 0, movement.x * -Tilt) * startRotation;

@@ -121,8 +121,7 @@ public class SaveData {
 
         // High scores
         HighScores = new HighScoreEntry[10];
-        HighScoreEntry entry;
-        entry = new HighScoreEntry();
+        HighScoreEntry entry = new HighScoreEntry();
         entry.name = "DorteDex";
         entry.score = 1000000;
         entry.rewind = false;

@@ -21,8 +21,7 @@ public class ShowDebugInfo : MonoBehaviour {
 
         if (Show) {
             float fps = 1f / Time.deltaTime;
-            string str = fps + " FPS\n" + ScriptHub.EnemyBulletCount + " bullets\n" + ScriptHub.ParticleCount + " particles"; // debug hud
-            text.text = str;
+            text.text = fps + " FPS\n" + ScriptHub.EnemyBulletCount + " bullets\n" + ScriptHub.ParticleCount + " particles"; // debug hud
         } else {
             text.text = string.Empty;
         }

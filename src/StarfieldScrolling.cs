@@ -13,7 +13,7 @@ public class StarfieldScrolling : MonoBehaviour {
     void Update () {
         // Driven by the hub's frame number, so the stars scroll backwards during rewind. The
         // layers turn at 1x, 2x and 3x the speed for parallax; the cosmos turns at 0.2x.
-        float frame = base.gameObject.GetComponent<ScriptHub>().FrameNumber;
+        float frame = gameObject.GetComponent<ScriptHub>().FrameNumber;
         starfield1.transform.eulerAngles = new Vector3(frame * velocity * 1, 0, 0);
         starfield2.transform.eulerAngles = new Vector3(frame * velocity * 2, 0, 0);
         starfield3.transform.eulerAngles = new Vector3(frame * velocity * 3, 0, 0);
