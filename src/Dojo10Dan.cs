@@ -27,19 +27,19 @@ public class Dojo10Dan : MonoBehaviour {
             int f = (hub.FrameNumber - 60);
             // The ring interval starts at every 12 frames and drops by one after each 900 frames,
             // to a minimum of 8.
-            int d = 12;
+            int interval = 12;
             if (f > 900) {
-                d -= 1;
+                interval -= 1;
             } if (f > 1800) {
-                d -= 1;
+                interval -= 1;
             } if (f > 2700) {
-                d -= 1;
+                interval -= 1;
             } if (f > 3600) {
-                d -= 1;
+                interval -= 1;
             }
 
 
-            if ((f % d) == 0) {
+            if ((f % interval) == 0) {
                 // The ring spawns at a random point with x in [-10, 10) and z in [5, 15).
                 Vector3 spawn = new Vector3(hub.NextLocalRandomFloat * 20 - 10, 0, hub.NextLocalRandomFloat * 10 + 5);
                 int cnt = 20;
@@ -47,22 +47,22 @@ public class Dojo10Dan : MonoBehaviour {
                 for (int i = 0; i < cnt; ++i) {
                     // The 20 bullets are spread evenly, 18 degrees apart, and the whole ring is
                     // rotated by a random offset.
-                    float spd = (float)i / cnt * Mathf.PI * 2 + s;
+                    float angle = (float)i / cnt * Mathf.PI * 2 + s;
                     GameObject g = hub.Spawn(StaticPrefabDispenser.ScriptlessBulletPrefab, spawn);
-                    g.GetComponent<CustomPhysics>().Velocity = new Vector3(Mathf.Cos(spd), 0, Mathf.Sin(spd)) * 0.1f;
+                    g.GetComponent<CustomPhysics>().Velocity = new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle)) * 0.1f;
                 }
             }
 
             // A second, faster pointy ring runs on a period 5 frames longer, so the two rings only
             // sometimes fire together.
-            if ((f % (d + 5)) == 0) {
+            if ((f % (interval + 5)) == 0) {
                 Vector3 spawn = new Vector3(hub.NextLocalRandomFloat * 20 - 10, 0, hub.NextLocalRandomFloat * 10 + 5);
                 int cnt = 20;
                 float s = hub.NextLocalRandomFloat * Mathf.PI * 2;
                 for (int i = 0; i < cnt; ++i) {
-                    float spd = (float)i / cnt * Mathf.PI * 2 + s;
+                    float angle = (float)i / cnt * Mathf.PI * 2 + s;
                     GameObject g = hub.Spawn(StaticPrefabDispenser.ScriptlessBulletPointyPrefab, spawn);
-                    g.GetComponent<CustomPhysics>().Velocity = new Vector3(Mathf.Cos(spd), 0, Mathf.Sin(spd)) * 0.2f;
+                    g.GetComponent<CustomPhysics>().Velocity = new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle)) * 0.2f;
                 }
             }
         }

@@ -54,20 +54,20 @@ public class Dojo1Dan : MonoBehaviour {
                 float s = -Mathf.PI / 2;
                 // Two mirrored streams fan out from straight down (-PI/2); the offset grows 12
                 // degrees every 5 frames, starting at 0 when f = 350.
-                float angr = ((f / 5) - 70) * Mathf.PI * 2 / 30;
-                float angl = s - angr;
-                float angr2 = s + angr;
+                float offset = ((f / 5) - 70) * Mathf.PI * 2 / 30;
+                float leftAngle = s - offset;
+                float rightAngle = s + offset;
 
                 GameObject g = hub.Spawn(StaticPrefabDispenser.ScriptlessBulletPointyPrefab);
-                g.GetComponent<CustomPhysics>().Velocity = new Vector3(Mathf.Cos(angl), 0, Mathf.Sin(angl)) * 0.1f;
+                g.GetComponent<CustomPhysics>().Velocity = new Vector3(Mathf.Cos(leftAngle), 0, Mathf.Sin(leftAngle)) * 0.1f;
                 // Each direction fires two bullets at speeds 0.1 and 0.15, so each direction forms
                 // a short line.
                 g = hub.Spawn(StaticPrefabDispenser.ScriptlessBulletPointyPrefab);
-                g.GetComponent<CustomPhysics>().Velocity = new Vector3(Mathf.Cos(angl), 0, Mathf.Sin(angl)) * 0.15f;
+                g.GetComponent<CustomPhysics>().Velocity = new Vector3(Mathf.Cos(leftAngle), 0, Mathf.Sin(leftAngle)) * 0.15f;
                 g = hub.Spawn(StaticPrefabDispenser.ScriptlessBulletPointyPrefab);
-                g.GetComponent<CustomPhysics>().Velocity = new Vector3(Mathf.Cos(angr2), 0, Mathf.Sin(angr2)) * 0.1f;
+                g.GetComponent<CustomPhysics>().Velocity = new Vector3(Mathf.Cos(rightAngle), 0, Mathf.Sin(rightAngle)) * 0.1f;
                 g = hub.Spawn(StaticPrefabDispenser.ScriptlessBulletPointyPrefab);
-                g.GetComponent<CustomPhysics>().Velocity = new Vector3(Mathf.Cos(angr2), 0, Mathf.Sin(angr2)) * 0.15f;
+                g.GetComponent<CustomPhysics>().Velocity = new Vector3(Mathf.Cos(rightAngle), 0, Mathf.Sin(rightAngle)) * 0.15f;
             }
         }
     }

@@ -23,10 +23,9 @@ public class Dojo2Dan : MonoBehaviour {
         }
 
         {
-            // Cycle l counts completed 480-frame loops and raises the size of the big-bullet
-            // phase.
+            // cycle counts completed 480-frame loops and raises the size of the big-bullet phase.
             int f = (hub.FrameNumber - 60) % 480;
-            int l = (hub.FrameNumber - 60) / 480;
+            int cycle = (hub.FrameNumber - 60) / 480;
             if (f % 3 == 0 && f <= 120) {
                 // This is a 4-way cross that rotates 9 degrees every 3 frames; 40 steps make a
                 // full turn.
@@ -45,10 +44,11 @@ public class Dojo2Dan : MonoBehaviour {
                     g.GetComponent<CustomPhysics>().Velocity = new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle)) * 0.15f;
                     angle += Mathf.PI / 2;
                 }
-            } else if (f % 10 == 0 && f >= 360 && f <= 360 + 10 * l) {
+            } else if (f % 10 == 0 && f >= 360 && f <= 360 + 10 * cycle) {
                 // In cycle 0 a single bullet goes at 1.5 PI, straight down; later cycles spread
-                // bullets from PI in steps of PI/l, for example 1.0, 1.5, 2.0 PI when l = 2.
-                float angle = Mathf.PI * (1 + ((l == 0) ? 0.5f : ((1f / l) * ((f / 10) - 36))));
+                // bullets from PI in steps of PI/cycle, for example 1.0, 1.5, 2.0 PI when cycle is
+                // 2.
+                float angle = Mathf.PI * (1 + ((cycle == 0) ? 0.5f : ((1f / cycle) * ((f / 10) - 36))));
                 Vector3 velocity = new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle));
 
 

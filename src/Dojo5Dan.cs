@@ -23,33 +23,33 @@ public class Dojo5Dan : MonoBehaviour {
 
         {
             int f = (hub.FrameNumber - 120) % 900;
-            // Each 900-frame cycle raises d, which adds spiral arms and bullets in the aimed ring.
-            int d = (hub.FrameNumber - 120) / 900;
+            // cycle counts completed 900-frame cycles; each adds spiral arms and bullets in the aimed ring.
+            int cycle = (hub.FrameNumber - 120) / 900;
 
             if (f > 60 && f % 4 == 0) {
-                int ps = d + 6;
+                int armCount = cycle + 6;
                 // The factor is 1/840, so the spiral turns 2*PI*(f-60)/840, about 1.7 turns over
                 // the rest of the cycle.
                 float a = 2 * Mathf.PI * (f - 60) * 0.0011904762f;
                 // Odd cycles spin the spiral the other way.
-                if (d % 2 == 1) {
+                if (cycle % 2 == 1) {
                     a = -a;
                 }
-                for (int i = 0; i < ps; ++i) {
-                    float spd = a + 2 * Mathf.PI * i / ps;
+                for (int i = 0; i < armCount; ++i) {
+                    float angle = a + 2 * Mathf.PI * i / armCount;
                     GameObject g = hub.Spawn(StaticPrefabDispenser.ScriptlessBulletPointyPrefab);
-                    g.GetComponent<CustomPhysics>().Velocity = new Vector3(Mathf.Cos(spd), 0, Mathf.Sin(spd)) * 0.2f;
+                    g.GetComponent<CustomPhysics>().Velocity = new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle)) * 0.2f;
                 }
             }
 
             if (f % 45 == 0) {
                 // The aimed ring has 8 bullets in the first cycle and 2 more in each later cycle.
-                int cnt = d * 2 + 8;
+                int cnt = cycle * 2 + 8;
                 float s = hub.AngleOfVectorToPlayer();
                 for (int i = 0; i < cnt; ++i) {
-                    float spd = s + (2 * Mathf.PI) * i / cnt;
+                    float angle = s + (2 * Mathf.PI) * i / cnt;
                     GameObject g = hub.Spawn(StaticPrefabDispenser.ScriptlessBulletPrefab);
-                    g.GetComponent<CustomPhysics>().Velocity = new Vector3(Mathf.Cos(spd), 0, Mathf.Sin(spd)) * 0.1f;
+                    g.GetComponent<CustomPhysics>().Velocity = new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle)) * 0.1f;
                 }
             }
         }

@@ -64,12 +64,12 @@ public class Dojo8Dan : MonoBehaviour
         }
         // Over each 240-frame cycle the body eases towards x = 5, pauses, eases towards x = -5,
         // then pauses again.
-        int th = angularFrameNumber % 240;
-        if(th < 60)
+        int cycleFrame = angularFrameNumber % 240;
+        if(cycleFrame < 60)
         {
             transform.position = Vector3.Lerp(transform.position, new Vector3(5, 0, 10), 0.03f);
         }
-        else if(th >= 120 && th < 180)
+        else if(cycleFrame >= 120 && cycleFrame < 180)
         {
             transform.position = Vector3.Lerp(transform.position, new Vector3(-5, 0, 10), 0.03f);
         }

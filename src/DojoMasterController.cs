@@ -110,7 +110,7 @@ public class DojoMasterController : MonoBehaviour
 		++frameInState;
 	}
 
-	public void StartCourse(string name)
+	public void StartCourse(string courseName)
 	{
 		hub.Reset();
 		hub.ResetLocalRNG();
@@ -119,7 +119,7 @@ public class DojoMasterController : MonoBehaviour
 		// after the match keep their state.
 		for (int i = 0; i < Courses.Length; ++i)
 		{
-			if (Courses[i].Name == name)
+			if (Courses[i].Name == courseName)
 			{
 				Courses[i].Script.enabled = true;
 				currentCourse = i;
@@ -135,7 +135,7 @@ public class DojoMasterController : MonoBehaviour
 		// left as they were.
 		if (!found)
 		{
-			Debug.LogError("Course not found: " + name);
+			Debug.LogError("Course not found: " + courseName);
 			return;
 		}
 		DojoMenu.SetActive(false);
