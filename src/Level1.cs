@@ -64,11 +64,11 @@ public class Level1 : LevelScript
 			{
 				hub.Spawn(Wave5Enemy2, new Vector3(15, 0, 7));
 			});
-		var SpawnWave5EnemyLeftDelayed = (LevelScript.Lambda)(() =>
+		var SpawnWave5EnemyLeftMirrored = (LevelScript.Lambda)(() =>
 			{
 				hub.Spawn(Wave5Enemy1, new Vector3(8, 0, 20));
 			});
-		var SpawnWave5EnemyRightDelayed = (LevelScript.Lambda)(() =>
+		var SpawnWave5EnemyRightMirrored = (LevelScript.Lambda)(() =>
 			{
 				hub.Spawn(Wave5Enemy2, new Vector3(-15, 0, 7));
 			});
@@ -83,10 +83,10 @@ public class Level1 : LevelScript
 			time += 20;
 		}
 		time += 140;
-		AddLambda(atTime: time + 10, action: SpawnWave5EnemyRightDelayed);
+		AddLambda(atTime: time + 10, action: SpawnWave5EnemyRightMirrored);
 		for (int i = 0; i < 8; i++)
 		{
-			AddLambda(action: SpawnWave5EnemyLeftDelayed, atTime: time);
+			AddLambda(action: SpawnWave5EnemyLeftMirrored, atTime: time);
 			time += 20;
 		}
 		time += 140;
@@ -97,10 +97,10 @@ public class Level1 : LevelScript
 			time += 20;
 		}
 		time += 140;
-		AddLambda(atTime: time + 10, action: SpawnWave5EnemyRightDelayed);
+		AddLambda(atTime: time + 10, action: SpawnWave5EnemyRightMirrored);
 		for (int i = 0; i < 8; i++)
 		{
-			AddLambda(action: SpawnWave5EnemyLeftDelayed, atTime: time);
+			AddLambda(action: SpawnWave5EnemyLeftMirrored, atTime: time);
 			time += 20;
 		}
 

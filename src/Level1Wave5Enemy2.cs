@@ -32,13 +32,13 @@ public class Level1Wave5Enemy2 : MonoBehaviour
                 {
                     // A random start angle per ring keeps successive rings from lining up.
                     float angle = hub.NextLocalRandomFloat * 2f * Mathf.PI;
-                    // Despite the name, this is the full ring count: 8, 12 or 16 bullets evenly
+                    // The full ring count: 8, 12 or 16 bullets evenly
                     // spaced around the circle.
-                    int halfBulletCount = SaveData.Instance.Difficulty * 4 + 8;
+                    int bulletCount = SaveData.Instance.Difficulty * 4 + 8;
                     float bulletSpeed = SaveData.Instance.Difficulty * 0.05f + 0.10f;
-                    for (var i = 0; i < halfBulletCount; ++i)
+                    for (var i = 0; i < bulletCount; ++i)
                     {
-                        angle += 2 * Mathf.PI / halfBulletCount;
+                        angle += 2 * Mathf.PI / bulletCount;
                         var bullet = hub.Spawn(Bullet);
                         var bulletPhysics = bullet.GetComponent<CustomPhysics>();
                         var velocity = new Vector3(Mathf.Cos(angle), 0f, Mathf.Sin(angle));

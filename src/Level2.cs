@@ -157,10 +157,10 @@ public class Level2 : LevelScript
         // enemies on a circle of radius 19.
         AddLambda(() =>
         {
-            int halfEnemyCount = SaveData.Instance.Difficulty * 6 + 6;
-            for (var i = 0; i < halfEnemyCount; ++i)
+            int enemyCount = SaveData.Instance.Difficulty * 6 + 6;
+            for (var i = 0; i < enemyCount; ++i)
             {
-                float angle = 2 * Mathf.PI * i / halfEnemyCount;
+                float angle = 2 * Mathf.PI * i / enemyCount;
                 var position = new Vector3(Mathf.Cos(angle), 0f, Mathf.Sin(angle)) * 19f;
                 hub.Spawn(MissionEnemy, position);
             }

@@ -47,9 +47,9 @@ public class Level2Boss : MonoBehaviour
         // spray every 20 frames.
         if (frame % 20 == 10)
         {
-            var angle = new Vector3(Mathf.Cos(phase1BigBulletAngle), 0f, Mathf.Sin(phase1BigBulletAngle));
+            var direction = new Vector3(Mathf.Cos(phase1BigBulletAngle), 0f, Mathf.Sin(phase1BigBulletAngle));
             var phase1BigBullet = hub.Spawn(Phase1BigBullet, Turret1.transform.position);
-            phase1BigBullet.GetComponent<CustomPhysics>().Velocity = angle * 0.15f;
+            phase1BigBullet.GetComponent<CustomPhysics>().Velocity = direction * 0.15f;
             phase1BigBulletAngle -= 1f;
         }
     }
@@ -58,46 +58,46 @@ public class Level2Boss : MonoBehaviour
     {
         // A 720-frame cycle firing one homing big bullet from each turret in turn, 240 frames
         // apart.
-        int turretIndex1 = frame % 720; 
-        bool shouldShoot1 = false;
-        var turretPosition1 = Vector3.zero;
-        switch (turretIndex1)
+        int frameInCycle = frame % 720; 
+        bool shouldShoot = false;
+        var turretPosition = Vector3.zero;
+        switch (frameInCycle)
         {
             case 10:
-                shouldShoot1 = true;
-                turretPosition1 = Turret0.transform.position;
+                shouldShoot = true;
+                turretPosition = Turret0.transform.position;
                 break;
             case 250:
-                shouldShoot1 = true;
-                turretPosition1 = Turret1.transform.position;
+                shouldShoot = true;
+                turretPosition = Turret1.transform.position;
                 break;
             case 490:
-                shouldShoot1 = true;
-                turretPosition1 = Turret2.transform.position;
+                shouldShoot = true;
+                turretPosition = Turret2.transform.position;
                 break;
         }
 
-        if (shouldShoot1)
+        if (shouldShoot)
         {
-            var bullet = hub.Spawn(Phase2BigBullet, turretPosition1);
-            bullet.GetComponent<CustomPhysics>().Velocity = (ScriptHub.PlayerShip.transform.position - turretPosition1).normalized * 0.08f;
+            var bullet = hub.Spawn(Phase2BigBullet, turretPosition);
+            bullet.GetComponent<CustomPhysics>().Velocity = (ScriptHub.PlayerShip.transform.position - turretPosition).normalized * 0.08f;
         }
     }
 
     void UpdatePhase2(int frameNumberInPhase)
     {
-        int turretIndex = frameNumberInPhase % 120;
+        int frameInCycle = frameNumberInPhase % 120;
 
-        if (turretIndex == 0)
+        if (frameInCycle == 0)
         {
             phase3BigBulletAngle = hub.AngleOfVectorToPlayer();
         }
 
         // Over frames 0-55, shots alternate every 5 frames between turret 0 (aim minus 45 degrees)
         // and turret 2 (aim plus 45 degrees).
-        if (turretIndex < 60 && turretIndex % 5 == 0)
+        if (frameInCycle < 60 && frameInCycle % 5 == 0)
         {
-            if (turretIndex % 10 == 0)
+            if (frameInCycle % 10 == 0)
             {
                 var bullet = hub.Spawn(Phase3BigBullet, Turret0.transform.position);
                 float angle = phase3BigBulletAngle - Mathf.PI / 4f;
@@ -112,13 +112,13 @@ public class Level2Boss : MonoBehaviour
                 bullet.GetComponent<CustomPhysics>().Velocity = velocity * 0.3f;
             }
         }
-        else if (turretIndex == 70)
+        else if (frameInCycle == 70)
         {
             var positions = new[] { Turret0.transform.position, Turret1.transform.position, Turret2.transform.position };
             foreach (var position in positions)
             {
-                var V = ScriptHub.PlayerShip.transform.position - position;
-                var angleToPlayer = Mathf.Atan2(V.z, V.x);
+                var toPlayer = ScriptHub.PlayerShip.transform.position - position;
+                var angleToPlayer = Mathf.Atan2(toPlayer.z, toPlayer.x);
                 // The loop runs once with i equal to 0, so each turret fires one laser straight at
                 // the player.
                 for (int i = 0; i <= 0; ++i)

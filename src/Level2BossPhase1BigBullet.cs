@@ -19,11 +19,11 @@ public class Level2BossPhase1BigBullet : MonoBehaviour
         // player, then deactivates so it bursts only once.
         if (!bounds.Contains(transform.position))
         {
-            // Used as the full ring count: 5, 11 or 17 bullets.
-            int halfBulletCount = SaveData.Instance.Difficulty * 6 + 5;
+            // The full ring count: 5, 11 or 17 bullets.
+            int bulletCount = SaveData.Instance.Difficulty * 6 + 5;
             float angle = hub.AngleOfVectorToPlayer();
-            float angleBetween = 2f * Mathf.PI / halfBulletCount;
-            for (int i = 0; i < halfBulletCount; ++i)
+            float angleBetween = 2f * Mathf.PI / bulletCount;
+            for (int i = 0; i < bulletCount; ++i)
             {
                 var bullet = hub.Spawn(Bullet);
                 var velocity = new Vector3(Mathf.Cos(angle + angleBetween * i), 0f, Mathf.Sin(angle + angleBetween * i));

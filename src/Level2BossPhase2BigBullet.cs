@@ -18,8 +18,8 @@ public class Level2BossPhase2BigBullet : MonoBehaviour
     {
         hub = GetComponent<ScriptHub>();
         var physics = GetComponent<CustomPhysics>();
-        var V = physics.Velocity;
-        startAngle = Mathf.Atan2(V.z, V.x);
+        var initialVelocity = physics.Velocity;
+        startAngle = Mathf.Atan2(initialVelocity.z, initialVelocity.x);
     }
 
     void Update ()
@@ -30,12 +30,12 @@ public class Level2BossPhase2BigBullet : MonoBehaviour
         int bulletEndFrame = SaveData.Instance.Difficulty * 40 + 180;
         if (hub.FrameNumber % bulletInterval == 0 && hub.FrameNumber < bulletEndFrame)
         {
-            int halfBulletCount = SaveData.Instance.Difficulty * 3 + 8;
-            float angleBetween = 2f * Mathf.PI / halfBulletCount;
+            int bulletCount = SaveData.Instance.Difficulty * 3 + 8;
+            float angleBetween = 2f * Mathf.PI / bulletCount;
             // Each new ring is turned by pi. With an even count this lands on the same spokes, and
             // with an odd count it falls between them.
             startAngle += Mathf.PI;
-            for (int i = 0; i < halfBulletCount; ++i)
+            for (int i = 0; i < bulletCount; ++i)
             {
                 float angle = startAngle + angleBetween * i;
                 var direction = new Vector3(Mathf.Cos(angle), 0f, Mathf.Sin(angle));

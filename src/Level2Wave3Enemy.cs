@@ -21,9 +21,9 @@ public class Level2Wave3Enemy : MonoBehaviour {
 			
 			// Fan width is (n−1)·π/25; shifting the start back by half of it centres the fan on
 			// the player.
-			float angleInBetween = (numberOfBullets-1) * Mathf.PI / 25.0f;
+			float fanWidth = (numberOfBullets-1) * Mathf.PI / 25.0f;
 			float angleOfPlayer = hub.AngleOfVectorToPlayer();
-			float currentAngle = angleOfPlayer - angleInBetween * 0.5f;
+			float currentAngle = angleOfPlayer - fanWidth * 0.5f;
 			
 			for (int i = 0; i < numberOfBullets; i++) {
 				GameObject bullet = hub.Spawn(Bullet);

@@ -46,11 +46,11 @@ public class Level3Boss : MonoBehaviour {
 		
 		// Even volleys cycle Turret0 and Turret3 with a 10-way ring; odd volleys fire one aimed
 		// shot from each of the four turrets.
-		int i = (frameNumberInPhase - 10) / 120;
+		int volleyIndex = (frameNumberInPhase - 10) / 120;
 		
-		if (i%2 == 0) {
+		if (volleyIndex%2 == 0) {
 			Vector3 turretPosition;
-			if (i%4 == 0) turretPosition = Turret0.transform.position;
+			if (volleyIndex%4 == 0) turretPosition = Turret0.transform.position;
 			else turretPosition = Turret3.transform.position;
 			
 			
@@ -83,13 +83,13 @@ public class Level3Boss : MonoBehaviour {
 		// Wave index is counted in 10-frame steps regardless of the firing period; modulo 4 it
 		// rotates between fast rings from Turrets 1 and 2 and slow, denser rings from Turrets 0
 		// and 3.
-		int waveCount = (frameNumberInPhase - 60) / 10;
+		int waveIndex = (frameNumberInPhase - 60) / 10;
 		GameObject bulletPrefab = null;
 		Vector3 origin = Vector3.zero;
 		int numberOfBullets = 0;
 		float speed = 0;
 		
-		switch (waveCount%4) {
+		switch (waveIndex%4) {
 		case 0:
 			bulletPrefab = Phase2FastBullet;
 			origin = Turret1.transform.position;
@@ -132,9 +132,9 @@ public class Level3Boss : MonoBehaviour {
 		// One ring every 120 frames from frame 60, alternating Turret1 and Turret2.
 		if (frameNumberInPhase < 60 || (frameNumberInPhase - 60) % 120 != 0) return;
 		
-		int i = (frameNumberInPhase - 60) / 120;
+		int ringIndex = (frameNumberInPhase - 60) / 120;
 		
-		Vector3 origin = (i%2 == 0) ? Turret1.transform.position : Turret2.transform.position;
+		Vector3 origin = (ringIndex%2 == 0) ? Turret1.transform.position : Turret2.transform.position;
 		
 		int numberOfBullets = SaveData.Instance.Difficulty * 3 + 7;
 		

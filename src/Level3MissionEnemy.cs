@@ -42,9 +42,9 @@ public class Level3MissionEnemy : MonoBehaviour {
 			float distance = Vector3.Distance(transform.position, target);
 			// For constant deceleration to stop exactly at the target after T frames, a = d /
 			// (T²/2) with start speed a·T; d=10, T=100 gives a=0.002 and v=0.2.
-			float speed = distance / (0.5f * timeInBetween * timeInBetween);
+			float deceleration = distance / (0.5f * timeInBetween * timeInBetween);
 			
-			physics.Acceleration = Vector3.Normalize(transform.position - target) * speed;
+			physics.Acceleration = Vector3.Normalize(transform.position - target) * deceleration;
 			physics.Velocity = -physics.Acceleration * timeInBetween;
 			
 			GameObject bullet = hub.Spawn(Bullet);

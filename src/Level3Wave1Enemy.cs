@@ -40,9 +40,9 @@ public class Level3Wave1Enemy : MonoBehaviour {
 			
 			float distance = Vector3.Distance(transform.position, target);
 			// Same stop-at-target motion over T=100 frames: a = d / (0.5·100²), start speed a·100.
-			float speed = distance / (0.5f * 10000);
+			float deceleration = distance / (0.5f * 10000);
 			
-			physics.Acceleration = Vector3.Normalize(transform.position - target) * speed;
+			physics.Acceleration = Vector3.Normalize(transform.position - target) * deceleration;
 			physics.Velocity = -physics.Acceleration * 100;
 		}
 		

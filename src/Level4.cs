@@ -66,34 +66,34 @@ public class Level4 : LevelScript {
 		
 		//wave 4
 		frameTemp += 200;
-		int p0 = SaveData.Instance.Difficulty * 2 + 4;
-		for (int i = 0; i <= p0; ++i) {
-			// x is declared inside the loop, so each delegate captures its own value. With p0 = 4
-			// the columns sit at -10, -5, 0, 5 and 10.
-			float x = -10 + 20f / p0 * i;
+		int divisions = SaveData.Instance.Difficulty * 2 + 4;
+		for (int i = 0; i <= divisions; ++i) {
+			// x is declared inside the loop, so each delegate captures its own value. With 4
+			// divisions the columns sit at -10, -5, 0, 5 and 10.
+			float x = -10 + 20f / divisions * i;
 			AddLambda(delegate{
 				hub.Spawn(Wave4Enemy, new Vector3(x, 0, 20));
 			}, frameTemp);
 			//stop iteration at the last case to prepare the extra second iteration
-			if (i == p0) break;
+			if (i == divisions) break;
 			// This group sits halfway between columns and arrives 100 frames later.
-			float anotherX = -10 + 20f / p0 * (i + 0.5f); //starting position of another group
+			float anotherX = -10 + 20f / divisions * (i + 0.5f); //starting position of another group
 			AddLambda(delegate{
 				hub.Spawn(Wave4Enemy, new Vector3(anotherX, 0, 20));
 			}, frameTemp + 100);
 		}
 		frameTemp += 200;
-		p0 = SaveData.Instance.Difficulty * 3 + 5;
-		for (int i = 0; i <= p0; ++i) {
-			float x = -10 + 20f / p0 * i;
+		divisions = SaveData.Instance.Difficulty * 3 + 5;
+		for (int i = 0; i <= divisions; ++i) {
+			float x = -10 + 20f / divisions * i;
 			AddLambda(delegate{
 				hub.Spawn(Wave4Enemy, new Vector3(x, 0, 20));
 			}, frameTemp);
 		}
 		frameTemp += 100;
-		p0 = SaveData.Instance.Difficulty * 5 + 6;
-		for (int i = 0; i <= p0; ++i) {
-			float x = -10 + 20f / p0 * i;
+		divisions = SaveData.Instance.Difficulty * 5 + 6;
+		for (int i = 0; i <= divisions; ++i) {
+			float x = -10 + 20f / divisions * i;
 			AddLambda(delegate{
 				hub.Spawn(Wave4Enemy, new Vector3(x, 0, 20));
 			}, frameTemp);
@@ -101,16 +101,16 @@ public class Level4 : LevelScript {
 
 		
 		frameTemp += 300;
-		p0 = SaveData.Instance.Difficulty * 2 + 4;
-		for (int i = 0; i <= p0; ++i) {
-			float x = -10 + 20f / p0 * i;
+		divisions = SaveData.Instance.Difficulty * 2 + 4;
+		for (int i = 0; i <= divisions; ++i) {
+			float x = -10 + 20f / divisions * i;
 			AddLambda(delegate{
 				hub.Spawn(Wave4Enemy, new Vector3(x, 0, 20));
 			}, frameTemp);
 		}
-		// Using < p0 keeps the offset group inside -10..10.
-		for (int i = 0; i < p0; ++i) {
-			float x = -10 + 20f / p0 * (i + 0.5f); //starting position of another group
+		// Using < divisions keeps the offset group inside -10..10.
+		for (int i = 0; i < divisions; ++i) {
+			float x = -10 + 20f / divisions * (i + 0.5f); //starting position of another group
 			AddLambda(delegate{
 				hub.Spawn(Wave4Enemy, new Vector3(x, 0, 20));
 			}, frameTemp + 160);
@@ -120,25 +120,25 @@ public class Level4 : LevelScript {
 		for (int i = 0; i < 4; ++i) {
 			frameTemp += 80;
 			AddLambda(delegate{
-				GameObject dc = hub.Spawn(Wave2Enemy, new Vector3(-12, 0, -1));
-				dc.GetComponent<CustomPhysics>().Velocity.Set(0.1f, 0, 0.05f);
-				dc.GetComponent<Level4Wave2Enemy>().Precise = true;
+				GameObject e1 = hub.Spawn(Wave2Enemy, new Vector3(-12, 0, -1));
+				e1.GetComponent<CustomPhysics>().Velocity.Set(0.1f, 0, 0.05f);
+				e1.GetComponent<Level4Wave2Enemy>().Precise = true;
 			}, frameTemp);
 			AddLambda(delegate{
-				GameObject wc = hub.Spawn(Wave2Enemy, new Vector3(-12, 0, 4));
-				wc.GetComponent<CustomPhysics>().Velocity.Set(0.1f, 0, 0.05f);
-				wc.GetComponent<Level4Wave2Enemy>().Precise = false;
+				GameObject e1 = hub.Spawn(Wave2Enemy, new Vector3(-12, 0, 4));
+				e1.GetComponent<CustomPhysics>().Velocity.Set(0.1f, 0, 0.05f);
+				e1.GetComponent<Level4Wave2Enemy>().Precise = false;
 			}, frameTemp + 40);
 		}
 		
-		for (int i = 0; i <= p0; ++i) {
-			float x = -10 + 20f / p0 * i;
+		for (int i = 0; i <= divisions; ++i) {
+			float x = -10 + 20f / divisions * i;
 			AddLambda(delegate{
 				hub.Spawn(Wave4Enemy, new Vector3(x, 0, 20));
 			}, frameTemp);
 		}
-		for (int i = 0; i < p0; ++i) {
-			float x = -10 + 20f / p0 * (i + 0.5f); //starting position of another group
+		for (int i = 0; i < divisions; ++i) {
+			float x = -10 + 20f / divisions * (i + 0.5f); //starting position of another group
 			AddLambda(delegate{
 				hub.Spawn(Wave4Enemy, new Vector3(x, 0, 20));
 			}, frameTemp + 160);
@@ -146,14 +146,14 @@ public class Level4 : LevelScript {
 		for (int i = 0; i < 4; ++i) {
 			frameTemp += 80;
 			AddLambda(delegate{
-				GameObject de = hub.Spawn(Wave2Enemy, new Vector3(12, 0, -1));
-				de.GetComponent<CustomPhysics>().Velocity.Set(-0.1f, 0, 0.05f);
-				de.GetComponent<Level4Wave2Enemy>().Precise = true;
+				GameObject e2 = hub.Spawn(Wave2Enemy, new Vector3(12, 0, -1));
+				e2.GetComponent<CustomPhysics>().Velocity.Set(-0.1f, 0, 0.05f);
+				e2.GetComponent<Level4Wave2Enemy>().Precise = true;
 			}, frameTemp);
 			AddLambda(delegate{
-				GameObject ge = hub.Spawn(Wave2Enemy, new Vector3(12, 0, 4));
-				ge.GetComponent<CustomPhysics>().Velocity.Set(-0.1f, 0, 0.05f);
-				ge.GetComponent<Level4Wave2Enemy>().Precise = false;
+				GameObject e2 = hub.Spawn(Wave2Enemy, new Vector3(12, 0, 4));
+				e2.GetComponent<CustomPhysics>().Velocity.Set(-0.1f, 0, 0.05f);
+				e2.GetComponent<Level4Wave2Enemy>().Precise = false;
 			}, frameTemp + 40);
 		}
 		

@@ -41,15 +41,15 @@ public class Level4Boss : MonoBehaviour {
 		//fast bullet
 		if (frameNumberInPhase % interval == 0) {
 			// Slowly sweeps the fan by up to ±0.3 rad.
-			float d = Mathf.Sin(frameNumberInPhase * 0.005f) * 0.3f;
+			float sweep = Mathf.Sin(frameNumberInPhase * 0.005f) * 0.3f;
 			int n = SaveData.Instance.Difficulty * 6 + 10;
-			float v = SaveData.Instance.Difficulty * 0.05f + 0.1f;
+			float speed = SaveData.Instance.Difficulty * 0.05f + 0.1f;
 			// Using <= gives n+1 bullets spread from PI to 2PI. With n = 10 that is 11 bullets,
 			// 18° apart.
 			for (int i = 0; i <= n; ++i) {
-				float theta = Mathf.PI * (1f + (float)i / n) + d;
+				float theta = Mathf.PI * (1f + (float)i / n) + sweep;
 				GameObject bullet = hub.Spawn(Phase1FastBullet, Turret1.transform.position);
-				bullet.GetComponent<CustomPhysics>().Velocity = new Vector3(Mathf.Cos(theta), 0, Mathf.Sin(theta)) * v;
+				bullet.GetComponent<CustomPhysics>().Velocity = new Vector3(Mathf.Cos(theta), 0, Mathf.Sin(theta)) * speed;
 			}
 		}
 		interval = SaveData.Instance.Difficulty * -80 + 240;
@@ -100,18 +100,18 @@ public class Level4Boss : MonoBehaviour {
 			angleOfTurret2InPhase3 = Mathf.Atan2(w.z, w.x);
 		}
 		else if (frameNumberInPhase % 10 == 0 && (modded /10 < 8)) {
-			int l = modded / 10 - 4;
-			float d = SaveData.Instance.Difficulty * -0.1f + 0.3f;
-			float p = SaveData.Instance.Difficulty * 0.05f + 0.15f;
-			float theta = angleOfTurret0InPhase3 + l * d;
+			int step = modded / 10 - 4;
+			float angleStep = SaveData.Instance.Difficulty * -0.1f + 0.3f;
+			float laserSpeed = SaveData.Instance.Difficulty * 0.05f + 0.15f;
+			float theta = angleOfTurret0InPhase3 + step * angleStep;
 			CommonEnemyLaserBehavior laser = hub.Spawn(Phase3Laser, Turret0.transform.position).GetComponent<CommonEnemyLaserBehavior>();
 			laser.Angle = theta;
-			laser.Speed = p;
+			laser.Speed = laserSpeed;
 			laser.FramesBeforeCutoff = 90;
-			theta = angleOfTurret2InPhase3 + l * d;
+			theta = angleOfTurret2InPhase3 + step * angleStep;
 			laser = hub.Spawn(Phase3Laser, Turret2.transform.position).GetComponent<CommonEnemyLaserBehavior>();
 			laser.Angle = theta;
-			laser.Speed = p;
+			laser.Speed = laserSpeed;
 			laser.FramesBeforeCutoff = 90;
 		}
 		
@@ -123,9 +123,9 @@ public class Level4Boss : MonoBehaviour {
 			// Random jitter of up to ±0.5 rad.
 			thetaMiddle += hub.NextLocalRandomFloat - 0.5f;
 			int n = SaveData.Instance.Difficulty * 2 + 3;
-			float d = SaveData.Instance.Difficulty * -0.05f + 0.2f;
+			float angleStep = SaveData.Instance.Difficulty * -0.05f + 0.2f;
 			for (int i = -n; i <= n; ++i) {
-				float theta = thetaMiddle + i * d;
+				float theta = thetaMiddle + i * angleStep;
 				GameObject bullet = hub.Spawn(Phase3Bullet, Turret1.transform.position);
 				bullet.GetComponent<CustomPhysics>().Velocity = new Vector3(Mathf.Cos(theta), 0, Mathf.Sin(theta)) * 0.1f;
 			}

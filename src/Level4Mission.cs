@@ -32,10 +32,10 @@ public class Level4Mission : MissionScript {
 		// Coins drop only after the mission starts: every 2 frames at difficulty 0 and every 3 at
 		// difficulty 1.
 		if (missionStarted && hub.FrameNumber % interval == 0) {
-			GameObject ball = hub.DropItem(ItemType.SmallCoin, 0f);
+			GameObject coin = hub.DropItem(ItemType.SmallCoin, 0f);
 			// x spans -10..10 at the top edge, and downward speed is 0.1..0.3.
-			ball.transform.position = new Vector3((hub.NextLocalRandomFloat - 0.5f) * 20, 0, 20);
-			ball.GetComponent<CustomPhysics>().Velocity.z = -0.1f - hub.NextLocalRandomFloat * 0.2f;
+			coin.transform.position = new Vector3((hub.NextLocalRandomFloat - 0.5f) * 20, 0, 20);
+			coin.GetComponent<CustomPhysics>().Velocity.z = -0.1f - hub.NextLocalRandomFloat * 0.2f;
 		}
 	}
 	

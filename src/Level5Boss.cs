@@ -100,34 +100,34 @@ public class Level5Boss : MonoBehaviour
 		{
 			// The divisor 8 - 3*difficulty is zero at difficulty 8/3 and would divide by zero;
 			// difficulties 0 to 2 give 8, 5 and 2.
-			int x = (frameInCycle - 80) / (SaveData.Instance.Difficulty * -3 + 8);
-			float bulletSize = SaveData.Instance.Difficulty * 0.05f + 0.15f;
+			int spreadStep = (frameInCycle - 80) / (SaveData.Instance.Difficulty * -3 + 8);
+			float speed = SaveData.Instance.Difficulty * 0.05f + 0.15f;
 
 			for (int i = -5; i <= 5; i++)
 			{
 				GameObject spawned = hub.Spawn(Phase1FastBullet, Turret0.transform.position);
 				CustomPhysics physics = spawned.GetComponent<CustomPhysics>();
 
-				float angle = phase0AngleOfTurret0 + Mathf.PI * i / (8 + x);
+				float angle = phase0AngleOfTurret0 + Mathf.PI * i / (8 + spreadStep);
 				Vector3 velocity = new Vector3(Mathf.Cos(angle), 0.0f, Mathf.Sin(angle));
-				physics.Velocity = velocity * bulletSize;
+				physics.Velocity = velocity * speed;
 			}
 		}
 		else if (frameInCycle >= 160 && frameInCycle % 10 == 0)
 		{
-			// Counting from 80 here makes x larger than in the Turret0 window, so Turret2 volleys
-			// are spread more tightly.
-			int x = (frameInCycle - 80) / (SaveData.Instance.Difficulty * -3 + 8);
-			float bulletSize = SaveData.Instance.Difficulty * 0.05f + 0.15f;
+			// Counting from 80 here makes spreadStep larger than in the Turret0 window, so Turret2
+			// volleys are spread more tightly.
+			int spreadStep = (frameInCycle - 80) / (SaveData.Instance.Difficulty * -3 + 8);
+			float speed = SaveData.Instance.Difficulty * 0.05f + 0.15f;
 
 			for (int i = -5; i <= 5; i++)
 			{
 				GameObject spawned = hub.Spawn(Phase1FastBullet, Turret2.transform.position);
 				CustomPhysics physics = spawned.GetComponent<CustomPhysics>();
 
-				float angle = phase0AngleOfTurret2 + Mathf.PI * i / (8 + x);
+				float angle = phase0AngleOfTurret2 + Mathf.PI * i / (8 + spreadStep);
 				Vector3 velocity = new Vector3(Mathf.Cos(angle), 0.0f, Mathf.Sin(angle));
-				physics.Velocity = velocity * bulletSize;
+				physics.Velocity = velocity * speed;
 			}
 		}
 	}
@@ -154,13 +154,13 @@ public class Level5Boss : MonoBehaviour
 			return;
 		}
 
-		int num = frameNumberInPhase / 120;
+		int volleyIndex = frameNumberInPhase / 120;
 		// Every 120 frames the attack alternates between a 16-way ring and three-way spreads; the
-		// ring alternates between Turret0 and Turret2 (num 0, 4, ... Turret0; num 2, 6, ...
-		// Turret2).
-		if (num % 2 == 0)
+		// ring alternates between Turret0 and Turret2 (volleys 0, 4, ... Turret0; volleys 2, 6,
+		// ... Turret2).
+		if (volleyIndex % 2 == 0)
 		{
-			Vector3 position = num % 4 == 0 ? Turret0.transform.position : Turret2.transform.position;
+			Vector3 position = volleyIndex % 4 == 0 ? Turret0.transform.position : Turret2.transform.position;
 			for (int i = 0; i < 16; i++)
 			{
 				GameObject spawned = hub.Spawn(Phase3Bullet, position);
@@ -189,19 +189,19 @@ public class Level5Boss : MonoBehaviour
 	{
 		// The laser period is 180, 120 or 60 frames for difficulty 0, 1 or 2; the frame the aim is
 		// taken fires no laser.
-		int x = SaveData.Instance.Difficulty * -60 + 180;
-		if (frameNumberInPhase % x == 0)
+		int interval = SaveData.Instance.Difficulty * -60 + 180;
+		if (frameNumberInPhase % interval == 0)
 		{
 			Vector3 direction = ScriptHub.PlayerShip.transform.position - Turret0.transform.position;
 			Vector3 direction2 = ScriptHub.PlayerShip.transform.position - Turret2.transform.position;
 			angleOfTurret0InPhase3 = Mathf.Atan2(direction.z, direction.x);
 			angleOfTurret2InPhase3 = Mathf.Atan2(direction2.z, direction2.x);
 		}
-		else if (frameNumberInPhase % 10 == 0 && frameNumberInPhase % x / 10 < 8)
+		else if (frameNumberInPhase % 10 == 0 && frameNumberInPhase % interval / 10 < 8)
 		{
-			// The slot (frame % x)/10 runs 1 to 7 here, so index runs -3 to 3: seven lasers
+			// The slot (frame % interval)/10 runs 1 to 7 here, so index runs -3 to 3: seven lasers
 			// sweeping across the aimed angle.
-			int index = frameNumberInPhase % x / 10 - 4;
+			int index = frameNumberInPhase % interval / 10 - 4;
 			float angleIncrement = SaveData.Instance.Difficulty * -0.1f + 0.28f;
 			float speed = SaveData.Instance.Difficulty * 0.05f + 0.15f;
 
@@ -219,8 +219,8 @@ public class Level5Boss : MonoBehaviour
 		}
 
 		// At difficulty 2 this is zero and the modulo throws DivideByZeroException.
-		x = SaveData.Instance.Difficulty * -30 + 60;
-		if (frameNumberInPhase % x == 0)
+		interval = SaveData.Instance.Difficulty * -30 + 60;
+		if (frameNumberInPhase % interval == 0)
 		{
 			Vector3 direction = ScriptHub.PlayerShip.transform.position - Turret1.transform.position;
 			float angle = Mathf.Atan2(direction.z, direction.x);

@@ -22,8 +22,8 @@ public class Level5BossPhase3Bullet : MonoBehaviour
 		{
 			// 40 frames at difficulty 0, 20 at 1; difficulty 2 makes this zero and the modulo
 			// throws.
-			int x = SaveData.Instance.Difficulty * -20 + 40;
-			if (hub.FrameNumber % x == 0)
+			int interval = SaveData.Instance.Difficulty * -20 + 40;
+			if (hub.FrameNumber % interval == 0)
 			{
 				GameObject spawned = hub.Spawn(SubBullet);
 				CustomPhysics physics = spawned.GetComponent<CustomPhysics>();

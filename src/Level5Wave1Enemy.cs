@@ -37,11 +37,11 @@ public class Level5Wave1Enemy : MonoBehaviour
 			for (int i = -k; i <= k; i++)
 			{
 				GameObject spawned = hub.Spawn(Bullet);
-				CustomPhysics physics = spawned.GetComponent<CustomPhysics>();
+				CustomPhysics bulletPhysics = spawned.GetComponent<CustomPhysics>();
 
 				float angle = initialAngle + i * diff;
 				Vector3 velocity = new Vector3(Mathf.Cos(angle), 0.0f, Mathf.Sin(angle));
-				physics.Velocity = velocity * speed;
+				bulletPhysics.Velocity = velocity * speed;
 			}
 
 			// immediately start accelerating sideways (now until it goes off screen)
