@@ -23,10 +23,10 @@ public class AmuletSummon : MonoBehaviour {
             default: return;
         }
 
-        GameObject explosion = Instantiate(amuletPrefab);
+        GameObject amulet = Instantiate(amuletPrefab);
         // Parented first so the zero local position below places the amulet exactly on this
         // object.
-        explosion.transform.parent = this.gameObject.transform;
-        explosion.transform.localPosition = new Vector3(0, 0, 0);
+        amulet.transform.parent = this.gameObject.transform;
+        amulet.transform.localPosition = new Vector3(0, 0, 0);
 	}
 }

@@ -9,20 +9,20 @@ public class DestroyEffectsObject : MonoBehaviour {
     void Start () {
         // The object lives as long as its longest effect: the audio clip length or the longest
         // particle duration.
-        float soundLength = 0;
+        float lifetime = 0;
         if (GetComponent<AudioSource>() != null) {
             // This assumes that a present AudioSource has a clip assigned.
-            soundLength = GetComponent<AudioSource>().clip.length;
+            lifetime = GetComponent<AudioSource>().clip.length;
         }
 
         ParticleSystem[] particleSystems = GetComponentsInChildren<ParticleSystem>();
         foreach (ParticleSystem particle in particleSystems) {
-            if (particle.duration > soundLength) {
-                soundLength = particle.duration;
+            if (particle.duration > lifetime) {
+                lifetime = particle.duration;
             }
         }
 
-        Destroy(gameObject, soundLength);
+        Destroy(gameObject, lifetime);
     }
 
     // Update is called once per frame

@@ -26,16 +26,16 @@ public class GameOptionsHandler : MonoBehaviour {
 	
 	}
 
-	public void ToggleRewind(bool enabled) {
-		SaveData.Instance.RewindEnabled = enabled;
+	public void ToggleRewind(bool isOn) {
+		SaveData.Instance.RewindEnabled = isOn;
 	}
 
-	public void ToggleHardcore(bool enabled) {
-		SaveData.Instance.Difficulty = enabled ? SaveData.DifficultyLevel.Hardcore : SaveData.DifficultyLevel.Casual;
+	public void ToggleHardcore(bool isOn) {
+		SaveData.Instance.Difficulty = isOn ? SaveData.DifficultyLevel.Hardcore : SaveData.DifficultyLevel.Casual;
 	}
 
-	public void TogglePractice(bool enabled) {
-		SaveData.Instance.PracticeMode = enabled;
+	public void TogglePractice(bool isOn) {
+		SaveData.Instance.PracticeMode = isOn;
 	}
 
 	public void ChoosePracticeLevel(int direction) {

@@ -32,10 +32,10 @@ public class GoldSource : MonoBehaviour
         if (transform.position.y < 0f)
         {
             Vector3 camPos = mainCamera.transform.position;
-            Vector3 camToSpawn = camPos - transform.position;
+            Vector3 spawnToCam = camPos - transform.position;
             // t is the fraction of the way to the camera at which y reaches zero.
-            float t = -transform.position.y / camToSpawn.y;
-            pos = pos + camToSpawn * t;
+            float t = -transform.position.y / spawnToCam.y;
+            pos = pos + spawnToCam * t;
         }
 		var em = particles.emission;
 		// While the ship is within 5 units a coin drops every third frame, and the particles get

@@ -45,10 +45,10 @@ public class LeaderboardController : MonoBehaviour {
 
 	}
 
-	void UpdateHighScores(string name, bool newEntry) {
+	void UpdateHighScores(string playerName, bool newEntry) {
 		// An empty name is replaced with a default.
-		if (name == string.Empty) {
-			name = SaveData.DefaultName;
+		if (playerName == string.Empty) {
+			playerName = SaveData.DefaultName;
 		}
 
 		if (newEntry) {
@@ -60,7 +60,7 @@ public class LeaderboardController : MonoBehaviour {
 		}
 
 		var entry = new SaveData.HighScoreEntry();
-		entry.name = name;
+		entry.name = playerName;
 		entry.score = StaticGameSettings.PlayerScore;
 		entry.difficulty = SaveData.Instance.Difficulty;
 		entry.rewind = SaveData.Instance.RewindEnabled;

@@ -327,32 +327,32 @@ public class PlayerController : MonoBehaviour {
         // The ship fires once every 5 frames while fire is held, keyed to the frame number so that
         // replays stay in step.
         if (playerStateMachine.IsControllable && input.fire && hub.FrameNumber % 5 == 0) {
-            GameObject bulletType = PlayerDataManager.IsInFever ? PlayerFeverBulletPrefab : PlayerBulletPrefab;
+            GameObject bulletPrefab = PlayerDataManager.IsInFever ? PlayerFeverBulletPrefab : PlayerBulletPrefab;
             if (godMode) {
-                bulletType = PlayerFeverBulletPrefab;
+                bulletPrefab = PlayerFeverBulletPrefab;
             }
 
             ShootingAudio.Play();
 
-            hub.Spawn(bulletType, transform.position + new Vector3(-0.5f, 0.0f, 1.0f), Quaternion.identity);
-            hub.Spawn(bulletType, transform.position + new Vector3(0.5f, 0.0f, 1.0f), Quaternion.identity);
+            hub.Spawn(bulletPrefab, transform.position + new Vector3(-0.5f, 0.0f, 1.0f), Quaternion.identity);
+            hub.Spawn(bulletPrefab, transform.position + new Vector3(0.5f, 0.0f, 1.0f), Quaternion.identity);
 
             if (PlayerDataManager.PlayerPowerLevel > 0) {
-                hub.Spawn(bulletType, transform.position + new Vector3(-1.0f, 0.0f, 1.0f), Quaternion.identity);
-                hub.Spawn(bulletType, transform.position + new Vector3(+1.0f, 0.0f, 1.0f), Quaternion.identity);
+                hub.Spawn(bulletPrefab, transform.position + new Vector3(-1.0f, 0.0f, 1.0f), Quaternion.identity);
+                hub.Spawn(bulletPrefab, transform.position + new Vector3(+1.0f, 0.0f, 1.0f), Quaternion.identity);
             }
             if (PlayerDataManager.PlayerPowerLevel > 1) {
                 if (input.slow) {
-                    Vector3 toward = new Vector3(0.0f, 0.0f, 1.0f);
-                    SatelliteLeftTop.GetComponent<SatelliteController>().ShootingStraight(toward, bulletType);
-                    // The toward vector has x = 0, so mirroring it changes nothing.
-                    toward = new Vector3(-toward.x, toward.y, toward.z);
-                    SatelliteRightTop.GetComponent<SatelliteController>().ShootingStraight(toward, bulletType);
+                    Vector3 offset = new Vector3(0.0f, 0.0f, 1.0f);
+                    SatelliteLeftTop.GetComponent<SatelliteController>().ShootingStraight(offset, bulletPrefab);
+                    // The offset vector has x = 0, so mirroring it changes nothing.
+                    offset = new Vector3(-offset.x, offset.y, offset.z);
+                    SatelliteRightTop.GetComponent<SatelliteController>().ShootingStraight(offset, bulletPrefab);
                 }
                 else {
-                    Vector3 toward = new Vector3(0.0f, 0.0f, 1.0f);
-                    SatelliteLeftTop.GetComponent<SatelliteController>().ShootingStraight(toward, bulletType);
-                    SatelliteRightTop.GetComponent<SatelliteController>().ShootingStraight(toward, bulletType);
+                    Vector3 offset = new Vector3(0.0f, 0.0f, 1.0f);
+                    SatelliteLeftTop.GetComponent<SatelliteController>().ShootingStraight(offset, bulletPrefab);
+                    SatelliteRightTop.GetComponent<SatelliteController>().ShootingStraight(offset, bulletPrefab);
                 }
             }
             if (PlayerDataManager.PlayerPowerLevel > 2) {
@@ -361,34 +361,34 @@ public class PlayerController : MonoBehaviour {
                 float angle = input.slow ? 10.0f : 20.0f;
                 angle += 90;
                 angle *= Mathf.Deg2Rad;
-                Vector3 toward = new Vector3(Mathf.Cos(angle), 0.0f, Mathf.Sin(angle));
-                Vector3 destination = toward;
-                SatelliteLeftTop.GetComponent<SatelliteController>().ShootingDiagonally(destination, toward, bulletType);
-                destination.x = -destination.x;
-                toward.x = -toward.x;
-                SatelliteRightTop.GetComponent<SatelliteController>().ShootingDiagonally(destination, toward, bulletType);
+                Vector3 offset = new Vector3(Mathf.Cos(angle), 0.0f, Mathf.Sin(angle));
+                Vector3 velocity = offset;
+                SatelliteLeftTop.GetComponent<SatelliteController>().ShootingDiagonally(velocity, offset, bulletPrefab);
+                velocity.x = -velocity.x;
+                offset.x = -offset.x;
+                SatelliteRightTop.GetComponent<SatelliteController>().ShootingDiagonally(velocity, offset, bulletPrefab);
             }
             if (PlayerDataManager.PlayerPowerLevel > 3) {
                 float angle = input.slow ? 10.0f : 20.0f;
                 angle += 90;
                 angle *= Mathf.Deg2Rad;
-                Vector3 toward = new Vector3(Mathf.Cos(angle), 0.0f, Mathf.Sin(angle));
-                Vector3 destination = toward;
-                SatelliteLeftBottom.GetComponent<SatelliteController>().ShootingDiagonally(destination, toward, bulletType);
-                destination.x = -destination.x;
-                toward.x = -toward.x;
-                SatelliteRightBottom.GetComponent<SatelliteController>().ShootingDiagonally(destination, toward, bulletType);
+                Vector3 offset = new Vector3(Mathf.Cos(angle), 0.0f, Mathf.Sin(angle));
+                Vector3 velocity = offset;
+                SatelliteLeftBottom.GetComponent<SatelliteController>().ShootingDiagonally(velocity, offset, bulletPrefab);
+                velocity.x = -velocity.x;
+                offset.x = -offset.x;
+                SatelliteRightBottom.GetComponent<SatelliteController>().ShootingDiagonally(velocity, offset, bulletPrefab);
             }
             if (PlayerDataManager.PlayerPowerLevel > 4) {
                 float angle = input.slow ? 20.0f : 30.0f;
                 angle += 90;
                 angle *= Mathf.Deg2Rad;
-                Vector3 toward = new Vector3(Mathf.Cos(angle), 0.0f, Mathf.Sin(angle));
-                Vector3 destination = toward;
-                SatelliteLeftBottom.GetComponent<SatelliteController>().ShootingDiagonally(destination, toward, bulletType);
-                destination.x = -destination.x;
-                toward.x = -toward.x;
-                SatelliteRightBottom.GetComponent<SatelliteController>().ShootingDiagonally(destination, toward, bulletType);
+                Vector3 offset = new Vector3(Mathf.Cos(angle), 0.0f, Mathf.Sin(angle));
+                Vector3 velocity = offset;
+                SatelliteLeftBottom.GetComponent<SatelliteController>().ShootingDiagonally(velocity, offset, bulletPrefab);
+                velocity.x = -velocity.x;
+                offset.x = -offset.x;
+                SatelliteRightBottom.GetComponent<SatelliteController>().ShootingDiagonally(velocity, offset, bulletPrefab);
             }
 
 

@@ -242,14 +242,13 @@ public class PlayerDataManager : RewindableMonoBehavior<GameStateHistoryEntry>
         }
     }
 
-    void OnBossDefeated(int score)
+    void OnBossDefeated(int points)
     {
-        // The parameter hides the static field, so the class name is needed to reach it.
-        PlayerDataManager.score += score;
+        score += points;
     }
 
-    void OnEnemyKilled(int score)
+    void OnEnemyKilled(int points)
     {
-        PlayerDataManager.score += score;
+        score += points;
     }
 }

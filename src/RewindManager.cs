@@ -49,12 +49,12 @@ public abstract class RewindableMonoBehavior<T> : UngenericRewindableMonoBehavio
     /// </summary>
     public override bool RestoreHistory()
     {
-        var newEntry = historyStack.Pop();
-        if (newEntry == null)
+        var entry = historyStack.Pop();
+        if (entry == null)
         {
             return false;
         }
-        RestoreStateFromEntry(newEntry);
+        RestoreStateFromEntry(entry);
         return true;
     }
 

@@ -34,36 +34,36 @@ public class SatelliteController : MonoBehaviour
         
 	}
 
-    public void ShootingStraight(Vector3 pos, GameObject prefab)
+    public void ShootingStraight(Vector3 offset, GameObject prefab)
     {
-        hub.Spawn(prefab, this.transform.position + pos, Quaternion.identity);
+        hub.Spawn(prefab, this.transform.position + offset, Quaternion.identity);
     }
 
-    public void ShootingDiagonally(Vector3 vel, Vector3 pos, GameObject prefab)
+    public void ShootingDiagonally(Vector3 vel, Vector3 offset, GameObject prefab)
     {        
         vel.Normalize();
-        GameObject satelliteLaser = hub.Spawn(prefab, this.transform.position + pos, Quaternion.identity);
-        satelliteLaser.GetComponent<CustomPhysics>().Velocity = new Vector3(vel.x, 0, vel.z);
+        GameObject bullet = hub.Spawn(prefab, this.transform.position + offset, Quaternion.identity);
+        bullet.GetComponent<CustomPhysics>().Velocity = new Vector3(vel.x, 0, vel.z);
         // Yaw from atan(x/z); a zero z divides by zero, and directions with negative z share
         // angles with their mirrored forward ones.
-        satelliteLaser.GetComponent<Transform>().rotation = Quaternion.Euler(0, Mathf.Atan(vel.x / vel.z) * Mathf.Rad2Deg, 0);
+        bullet.GetComponent<Transform>().rotation = Quaternion.Euler(0, Mathf.Atan(vel.x / vel.z) * Mathf.Rad2Deg, 0);
         
     }
 
-    public void MovePosition(bool IsSlow)
+    public void MovePosition(bool isSlow)
     {
-        Vector3 targetPos;
-        if (IsSlow)
+        Vector3 toTarget;
+        if (isSlow)
         {
             // Moves 0.05 units per call toward the target, or less so as to stop on it.
-            targetPos = SlowPosition - this.transform.localPosition;
+            toTarget = SlowPosition - this.transform.localPosition;
         }
         else
         {
-            targetPos = NormalPosition - this.transform.localPosition;
+            toTarget = NormalPosition - this.transform.localPosition;
         }
-        float distance = targetPos.magnitude;
-        targetPos.Normalize();
-        this.transform.localPosition = this.transform.localPosition + Mathf.Min(0.05f, distance) * targetPos;
+        float distance = toTarget.magnitude;
+        toTarget.Normalize();
+        this.transform.localPosition = this.transform.localPosition + Mathf.Min(0.05f, distance) * toTarget;
     }
 }

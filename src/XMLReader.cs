@@ -10,11 +10,11 @@ using System.Xml;
 public static class XMLReader {
 	private static List<Dictionary<string, string>> languages = new List<Dictionary<string, string>>();
 
-	public static void Read(TextAsset dictionary) {
+	public static void Read(TextAsset languageFile) {
 		XmlDocument xmldoc = new XmlDocument();
 		// A null resolver keeps LoadXml from fetching external entities or DTDs.
 		xmldoc.XmlResolver = null;
-		xmldoc.LoadXml(dictionary.text);
+		xmldoc.LoadXml(languageFile.text);
 		XmlNodeList langNodes = xmldoc.GetElementsByTagName("language");
 		foreach (XmlNode node in langNodes) {
 			XmlNodeList children = node.ChildNodes;
