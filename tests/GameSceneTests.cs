@@ -85,7 +85,6 @@ public class GameSceneTests : GameTest
 		get { return ScriptHub.PlayerShip.GetComponent<ScriptHub>().IsActive; }
 	}
 
-	// Job 12
 	[Fact]
 	public void RunThroughTheFiveLevelsReachesTheCreditsWithTheScoreItMade()
 	{
@@ -324,7 +323,6 @@ public class GameSceneTests : GameTest
 		return Spawned("Chest").OrderBy(c => c.transform.position.x).Select(c => c.GetComponent<CommonEnemyBehavior>().Drops).ToList();
 	}
 
-	// Job 13
 	[Fact]
 	public void MissionSucceedsAndItsChestsGiveAMedalALifeAPowerUpAndCoins()
 	{
@@ -381,7 +379,7 @@ public class GameSceneTests : GameTest
 		Assert.Empty(Errors);
 	}
 
-	// Job 9: the pad vibrates on a bomb's blast, stops when its time is up and on pause, and not when off.
+	// The pad vibrates on a bomb's blast, stops when its time is up and on pause, and not when off.
 	[Fact]
 	public void PadVibratesOnABlastAndStopsWhenItsTimeIsUpOrOnPause()
 	{
@@ -407,7 +405,6 @@ public class GameSceneTests : GameTest
 		Assert.Empty(Errors);
 	}
 
-	// Job 14
 	[Fact]
 	public void LosingTheLastLifeWithoutRewindEndsTheGameAndReturnsToTheMenu()
 	{
@@ -476,7 +473,6 @@ public class GameSceneTests : GameTest
 		Assert.Empty(Errors);
 	}
 
-	// Job 15
 	[Fact]
 	public void RewindTakesTheGameBackLessThePenaltyThenPausesUntilShoot()
 	{
@@ -568,7 +564,6 @@ public class GameSceneTests : GameTest
 		Assert.Empty(Errors);
 	}
 
-	// Job 18
 	[Fact]
 	public void PracticeStartsAtTheChosenLevelWithItsPowerAndRecordsNoReplay()
 	{
@@ -593,7 +588,6 @@ public class GameSceneTests : GameTest
 		Assert.Empty(Errors);
 	}
 
-	// Job 19
 	[Fact]
 	public void ClearingWithEveryMedalReachesTheCreditsWithTheTrueEnding()
 	{
@@ -612,7 +606,6 @@ public class GameSceneTests : GameTest
 		Assert.Empty(Errors);
 	}
 
-	// Job 20
 	[Fact]
 	public void DebugKeysGiveGodModeEveryMedalAMillionAndTheDebugInfo()
 	{
@@ -648,7 +641,6 @@ public class GameSceneTests : GameTest
 		return pose;
 	}
 
-	// Job 21
 	[Fact]
 	public void EachLevelShowsItsOwnBackgroundWithItsEffectsRunning()
 	{
@@ -690,7 +682,6 @@ public class GameSceneTests : GameTest
 		Assert.Empty(Errors);
 	}
 
-	// Job 22
 	[Fact]
 	public void LevelMusicLoopsBetweenItsPoints()
 	{
