@@ -46,8 +46,7 @@ public class Dojo2Dan : MonoBehaviour {
                 }
             } else if (f % 10 == 0 && f >= 360 && f <= 360 + 10 * cycle) {
                 // In cycle 0 a single bullet goes at 1.5 PI, straight down; later cycles spread
-                // bullets from PI in steps of PI/cycle, for example 1.0, 1.5, 2.0 PI when cycle is
-                // 2.
+                // bullets from PI in steps of PI/cycle, for example 1.0, 1.5, 2.0 PI in cycle 2.
                 float angle = Mathf.PI * (1 + ((cycle == 0) ? 0.5f : ((1f / cycle) * ((f / 10) - 36))));
                 Vector3 velocity = new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle));
 
